@@ -1,0 +1,36 @@
+namespace SharedControls
+{
+	partial class MultiSpinnerControl
+	{
+		/// <summary>
+		/// Required designer variable.
+		/// </summary>
+		private System.ComponentModel.Container components = null;
+
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
+		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && (components != null))
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		#region Component Designer generated code
+
+		/// <summary>
+		/// Required method for Designer support.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Name = "MultiSpinnerControl";
+			this.Size = new System.Drawing.Size(128, 256);
+		}
+
+		#endregion
+	}
+}
