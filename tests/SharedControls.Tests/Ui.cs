@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SharedControls.Tests
+{
+	/// <summary>Reaches the controls' protected handlers and private parts the way WinForms does.</summary>
+	static class Ui
+	{
+		const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+		public static object Call(object target, string name, params object[] args)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethods(All | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+				if (m != null)
+				{
+					try { return m.Invoke(target, args); }
+					catch (TargetInvocationException e) { throw e.InnerException; }
+				}
+			}
+			throw new MissingMethodException(target.GetType().Name, name);
+		}
+
+		public static T Get<T>(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+				if (f != null) return (T)f.GetValue(target);
+			}
+			throw new MissingFieldException(target.GetType().Name, name);
+		}
+
+		public static void Type(Control c, string keys)
+		{
+			foreach (char ch in keys) Call(c, "OnKeyPress", new KeyPressEventArgs(ch));
+		}
+
+		public static void Click(Control c, int x, int y, MouseButtons button = MouseButtons.Left)
+		{
+			Call(c, "OnMouseDown", new MouseEventArgs(button, 1, x, y, 0));
+			Call(c, "OnMouseUp", new MouseEventArgs(button, 1, x, y, 0));
+		}
+
+		/// <summary>Puts the control on a shown form, as a host program would.</summary>
+		public static Form Host(Control c, int width = 400, int height = 300)
+		{
+			var form = new Form { Width = width, Height = height };
+			form.Controls.Add(c);
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+	}
+}
