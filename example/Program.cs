@@ -38,7 +38,8 @@ namespace Example
 			tree.Items.Add(new TreeBoxItem("Port 2", null, true, true, 1));
 			var help = new SharedControls.HelpButton { Location = new Point(530, 10), HelpText = "Pick a port." };
 			var progress = new LabeledProgressBar { Bounds = new Rectangle(320, 140, 300, 20), Current = 60, Label = "60%" };
-			form.Controls.AddRange(new Control[] { log, bytes, tree, help, progress });
+			var spinner = new SpinnerWithUnits { Bounds = new Rectangle(320, 170, 300, 21), Maximum = 1000, Value = 64, Multiplier = 0.5m, UnitsLabel = "= $total:1 kB" };
+			form.Controls.AddRange(new Control[] { log, bytes, tree, help, progress, spinner });
 			Application.Run(form);
 		}
 	}

@@ -96,4 +96,88 @@ namespace SharedControls
         }
     }
     #endregion
+
+    /// <summary>
+    /// EnumBitmapSelector with events in place of its getter delegates: NameRequested names each
+    /// flag (null keeps the enum's own name), and after each user change EnabledStateRequested is
+    /// asked, for each flag, whether it should be set given the current value.
+    /// </summary>
+    public class EnumBitmapControl : EnumBitmapSelector
+    {
+        private bool applyingValue;
+
+        [Category( "Action" )]
+        [Description( "Called for the display name of each flag." )]
+        public event EnumBitmapNameEventHandler NameRequested;
+
+        [Category( "Action" )]
+        [Description( "Called after each change, to tell whether each flag should be set." )]
+        public event EnumBitmapEnableEventHandler EnabledStateRequested;
+
+        public EnumBitmapControl()
+        {
+            NameGetter = RequestName;
+            ValueChanged += ApplyRequestedStates;
+        }
+
+        [Browsable( false )]
+        [DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
+        public new object Value
+        {
+            get { return base.Value; }
+            set
+            {
+                applyingValue = true;
+                try { base.Value = value; }
+                finally { applyingValue = false; }
+            }
+        }
+
+        protected virtual void OnNameRequested( EnumBitmapNameEventArgs e )
+        {
+            if ( NameRequested != null )
+            {
+                NameRequested( this, e );
+            }
+        }
+
+        protected virtual void OnEnabledStateRequested( EnumBitmapEnableEventArgs e )
+        {
+            if ( EnabledStateRequested != null )
+            {
+                EnabledStateRequested( this, e );
+            }
+        }
+
+        private string RequestName( object value )
+        {
+            var e = new EnumBitmapNameEventArgs( value );
+            OnNameRequested( e );
+            return e.DisplayName ?? value.ToString();
+        }
+
+        private void ApplyRequestedStates( object sender, EventArgs e )
+        {
+            if ( applyingValue )
+            {
+                return;
+            }
+            object current = base.Value;
+            ulong bits = Convert.ToUInt64( current );
+            foreach ( Control chk in Controls )
+            {
+                if ( chk is CheckBox )
+                {
+                    var request = new EnumBitmapEnableEventArgs( chk.Tag, current );
+                    OnEnabledStateRequested( request );
+                    ulong flag = Convert.ToUInt64( chk.Tag );
+                    bits = request.ShouldEnable ? bits | flag : bits & ~flag;
+                }
+            }
+            if ( bits != Convert.ToUInt64( current ) )
+            {
+                Value = Enum.ToObject( EnumType, bits );
+            }
+        }
+    }
 }

@@ -30,7 +30,7 @@ namespace SharedControls
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
-        public System.Type EnumType
+        public virtual System.Type EnumType
         {
             get
             {
