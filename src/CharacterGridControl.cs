@@ -523,7 +523,7 @@ namespace SharedControls
 
         public void ClearLineFromCursor()
         {
-            if (CursorIsValid)
+            if (CursorIsValid && (cursor.Y < lines.Count))
             {
                 int index = Math.Max(cursor.X, 0);
                 lines[cursor.Y] = lines[cursor.Y].Substring(0, index);
@@ -533,7 +533,7 @@ namespace SharedControls
 
         public void ClearLineToCursor()
         {
-            if (CursorIsValid)
+            if (CursorIsValid && (cursor.Y < lines.Count))
             {
                 if (lines[cursor.Y].Length <= cursor.X)
                 {
