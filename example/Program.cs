@@ -40,7 +40,7 @@ namespace Example
 			var progress = new LabeledProgressBar { Bounds = new Rectangle(320, 140, 300, 20), Current = 60, Label = "60%" };
 			var spinner = new SpinnerWithUnits { Bounds = new Rectangle(320, 170, 300, 21), Maximum = 1000, Value = 64, Multiplier = 0.5m, UnitsLabel = "= $total:1 kB" };
 			var terminal = new TerminalGridControl { Bounds = new Rectangle(10, 250, 610, 160) };
-			terminal.ProcessMultiCharacterInput("login: admin\r\n\x1b[1mWelcome\r\n> show onu 1\r\nONU 1: online\r\n> ");
+			terminal.ProcessMultiCharacterInput("login: admin\r\nWelcome\r\n> show onu 1\r\nONU 1: online\r\n> ");
 			form.Controls.AddRange(new Control[] { log, bytes, tree, help, progress, spinner, terminal });
 			Application.Run(form);
 		}
