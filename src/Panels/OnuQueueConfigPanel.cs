@@ -149,15 +149,14 @@ namespace SharedControls.Panels
         public void Init(IOnuQueueInfo onuQueueInfo, IOnuRuleCollection rules, 
             IEnumerable<OnuQueueStat> upStats, IEnumerable<OnuQueueStat> dnStats)
         {
-            // Assigning OnuQueueInfo fills the statistics list right away, using whatever UpStats
-            // and DnStats held before this call. The new lists only show on the next refresh.
-            OnuQueueInfo = onuQueueInfo;
-            Rules = rules;
-
             // The statistics are copied, so later changes to the caller's collections are not
-            // seen. A null upStats or dnStats throws ArgumentNullException.
+            // seen. A null upStats or dnStats throws ArgumentNullException. They are set first,
+            // because assigning OnuQueueInfo fills the statistics list right away.
             UpStats = new List<OnuQueueStat>(upStats);
             DnStats = new List<OnuQueueStat>(dnStats);
+
+            OnuQueueInfo = onuQueueInfo;
+            Rules = rules;
         }
 
         /// <summary>
@@ -247,7 +246,7 @@ namespace SharedControls.Panels
             int queue = OnuPortMapMain.SelectedQueue;
 
             // Set the text based on the port type
-            if (portInfo.Key == PortType.Downstream)
+            if (portInfo.Key == PortType.Epon)
             {
                 // Figure out the queue set we're looking for
                 int queueSet = OnuPortMapMain.SelectedQueueSet;
@@ -281,11 +280,11 @@ namespace SharedControls.Panels
                     labels[n] = "Q" + n + ":";
                 }
 
+                // Downstream and upstream sizes have separate upper limits, so the limit is reset
+                // on every selection, before the sizes that it bounds.
+                MultiSpinnerQueueSizes.Maximum = OnuQueueInfo.MaxDownQueueSize;
                 MultiSpinnerQueueSizes.Values = values;
                 MultiSpinnerQueueSizes.Labels = labels;
-                // Downstream and upstream sizes have separate upper limits, so the limit is reset
-                // on every selection.
-                MultiSpinnerQueueSizes.Maximum = OnuQueueInfo.MaxDownQueueSize;
                 MultiSpinnerQueueSizes.SizeToControls();
             }
             else
@@ -317,9 +316,9 @@ namespace SharedControls.Panels
                     labels[n] = "Q" + n + ":";
                 }
 
+                MultiSpinnerQueueSizes.Maximum = OnuQueueInfo.MaxUpQueueSize;
                 MultiSpinnerQueueSizes.Values = values;
                 MultiSpinnerQueueSizes.Labels = labels;
-                MultiSpinnerQueueSizes.Maximum = OnuQueueInfo.MaxUpQueueSize;
                 MultiSpinnerQueueSizes.SizeToControls();
             }
 
@@ -346,7 +345,7 @@ namespace SharedControls.Panels
             ListViewInfo.Items.Clear();
 
             // Add the new information
-            if (OnuPortMapMain.SelectedPort.Key == PortType.Downstream)
+            if (OnuPortMapMain.SelectedPort.Key == PortType.Epon)
             {
                 // The selected direction picks the statistics list, and items appear in that
                 // list's order.
@@ -427,7 +426,7 @@ namespace SharedControls.Panels
             KeyValuePair<PortType, int> portInfo = OnuPortMapMain.SelectedPort;
             int queue = OnuPortMapMain.SelectedQueue;
 
-            if (portInfo.Key == PortType.Downstream)
+            if (portInfo.Key == PortType.Epon)
             {
                 int queueSet = OnuPortMapMain.SelectedQueueSet;
 
@@ -531,7 +530,7 @@ namespace SharedControls.Panels
                 queueSizes.Add((byte)values[n]);
 
 
-            if (portInfo.Key == PortType.Downstream)
+            if (portInfo.Key == PortType.Epon)
             {
                 int queueSet = OnuPortMapMain.SelectedQueueSet;
                 if (queueSet >= 0)

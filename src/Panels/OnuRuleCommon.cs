@@ -208,8 +208,9 @@ namespace SharedControls.Panels
                     string id;
 
                     // The target kind is taken from the port the rule belongs to, not from the
-                    // parameter itself.
-                    if (port.PortType == OnuPortType.Uni)
+                    // parameter itself: the EPON port's rules send traffic down to a UNI port,
+                    // the UNI ports' rules up to a link.
+                    if (port.PortType == PortType.Epon)
                     {
                         id = "UNI port";
                         // UNI ports are stored one higher than they are shown, so a high byte of 2

@@ -86,7 +86,7 @@ namespace SharedControls.Panels.Graphical
             set
             {
                 // The rules are handed to whichever glyphs exist; glyphs created later by
-                // OnuQueueInfo are not given these rules in that setter.
+                // OnuQueueInfo are given them there.
                 rules = value;
                 if ( upGlyph != null )
                 {
@@ -121,6 +121,7 @@ namespace SharedControls.Panels.Graphical
                 else
                 {
                     upGlyph = new UpstreamClassificationGlyph( onuQueueInfo );
+                    upGlyph.Rules = rules;
                     upGlyph.PortSelected += UpGlyph_PortSelected;
                     upGlyph.QueueSelected += UpGlyph_QueueSelected;
                     // Upstream starts on user port 0 and downstream on EPON port 0; link, queue
@@ -130,6 +131,7 @@ namespace SharedControls.Panels.Graphical
                     upGlyph.SelectedQueue = ( onuQueueInfo.Links.Count > 0 ) ? 0 : -1;
 
                     dnGlyph = new DownstreamClassificationGlyph( onuQueueInfo );
+                    dnGlyph.Rules = rules;
                     dnGlyph.PortSelected += DnGlyph_PortSelected;
                     dnGlyph.QueueSelected += DnGlyph_QueueSelected;
                     dnGlyph.SelectedPort = new KeyValuePair<PortType, int>( PortType.Epon, 0 );

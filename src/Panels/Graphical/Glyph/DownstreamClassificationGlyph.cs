@@ -145,8 +145,8 @@ namespace SharedControls.Panels.Graphical.Glyph
                     for (int loopQueue = 0; loopQueue < glyphQueues.NumQueues; loopQueue++)
                     {
                         float qSize = onuQueueInfo.Ports[loopPort].Sizes[loopQueue];
-                        float totSize = (float)onuQueueInfo.MaxUpQueueSize;
-                        // Float division keeps fractions, e.g. a queue of 16 with MaxUpQueueSize
+                        float totSize = (float)onuQueueInfo.MaxDownQueueSize;
+                        // Float division keeps fractions, e.g. a queue of 16 with MaxDownQueueSize
                         // 64 gives 0.25 rather than 0.
                         float fillRatio = qSize / totSize;
                         glyphQueues.GetQueue(loopQueue).RatioFull = fillRatio;
@@ -462,7 +462,7 @@ namespace SharedControls.Panels.Graphical.Glyph
             }
             else if (!QueueSelectionValid(selectedQueue))
             {
-                selectedQueue = (onuQueueInfo.Ports[selectedPort.Value].Sizes.Count > 0) ? 0 : -1;
+                selectedQueue = (onuQueueInfo.Ports[selectedQueueSet].Sizes.Count > 0) ? 0 : -1;
             }
 
             eponPortGlyph.Selected = (eponPortGlyph.PortType == SelectedPort.Key && eponPortGlyph.PortNumber == SelectedPort.Value);

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace SharedControls.Panels.Graphical.Glyph
 {
-    public delegate void GlyphMouseDownHandler(Glyph pSender, bool pPrimaryButton);
-
     /// <summary>
     /// A node in a tree of drawn shapes. Bounds is relative to the parent's origin.
     /// </summary>
