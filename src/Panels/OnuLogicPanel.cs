@@ -1,5 +1,3 @@
-using Be.Windows.Forms;
-using OLTCommunicationLib;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -6,18 +6,6 @@ using Utilities;
 
 namespace SharedControls.Panels
 {
-    public enum FilterOperator
-    {
-        NeverMatch,
-        EqualTo,
-        NotEqualTo,
-        LessThanOrEqualTo,
-        GreaterThanOrEqualTo,
-        MatchWhenFieldExists,
-        MatchWhenFieldDoesNotExist,
-        AlwaysMatch
-    }
-
     public class OnuRule : ICloneable
     {
         public class Clause

@@ -627,7 +627,7 @@ public class OnuRuleEditorDialog : Form
 		SpinnerQueueGroup.Value = ((Rule.ActionParameter & 0xFF00) >> 8);
 		SpinnerQueue.Value = Rule.ActionParameter & 0xFF;
 		if (OnuRuleCommon.GetRuleParameterType(Rule.Action) == OnuRuleParameterTypes.QueueDestination &&
-			Port.PortType == OnuPortTypes.Uni &&
+			Port.PortType == PortType.Epon &&
 			SpinnerQueueGroup.Value >= 1) {
 			SpinnerQueueGroup.Value--;
 		}
@@ -778,7 +778,7 @@ public class OnuRuleEditorDialog : Form
 		if (PanelDestination.Visible) {
 			int queueGroup = (int) SpinnerQueueGroup.Value;
 			if (OnuRuleCommon.GetRuleParameterType(Rule.Action) == OnuRuleParameterTypes.QueueDestination &&
-				Port.PortType == OnuPortTypes.Uni) {
+				Port.PortType == PortType.Epon) {
 				// This undoes the decrement in PopulateFromRule, so UNI Port 1 with Queue 3 is
 				// stored as 0x0203.
 				queueGroup++;
@@ -804,7 +804,7 @@ public class OnuRuleEditorDialog : Form
 		OnuRuleAction action = (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag;
 		OnuRuleParameterTypes parameterType = OnuRuleCommon.GetRuleParameterType(action);
 		if (parameterType == OnuRuleParameterTypes.QueueDestination) {
-			LabelQueueGroup.Text = (Port.PortType == OnuPortTypes.Uni ? "UNI Port:" : "Link Idx:");
+			LabelQueueGroup.Text = (Port.PortType == PortType.Epon ? "UNI Port:" : "Link Idx:");
 			PanelDestination.Visible = true;
 			PanelSingleVal.Visible = false;
 		} else if (parameterType == OnuRuleParameterTypes.Vid) {
