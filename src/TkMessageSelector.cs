@@ -48,7 +48,7 @@ namespace SharedControls {
                 if (treeBoxMain.SelectedIndex >= 0) {
                     TreeBoxItem curItem = (TreeBoxItem) treeBoxMain.SelectedItem;
                     ushort messageId = (ushort) curItem.Tag;
-                    return BeltaraHost.TkMessageClassifierAttribute.GetMessageType(messageId);
+                    return TekHost.TkMessageClassifierAttribute.GetMessageType(messageId);
                 }
                 return null;
             }
@@ -61,7 +61,7 @@ namespace SharedControls {
                 if (treeBoxMain.SelectedIndex >= 0) {
                     TreeBoxItem curItem = (TreeBoxItem)treeBoxMain.SelectedItem;
                     ushort messageId = (ushort)curItem.Tag;
-                    return BeltaraHost.TkMessageClassifierAttribute.GetAssocType(messageId);
+                    return TekHost.TkMessageClassifierAttribute.GetAssocType(messageId);
                 }
                 return 0;
             }
@@ -115,8 +115,8 @@ namespace SharedControls {
             if (type == null)
                 return false;
 
-            var attribs = type.GetCustomAttributes(typeof(BeltaraHost.TkMessageClassifierAttribute), false);
-            foreach (BeltaraHost.TkMessageClassifierAttribute tkClass in attribs) {
+            var attribs = type.GetCustomAttributes(typeof(TekHost.TkMessageClassifierAttribute), false);
+            foreach (TekHost.TkMessageClassifierAttribute tkClass in attribs) {
                 if (tkClass.AssocType == subType)
                     return SelectMessageId(tkClass.MessageID);
             }
@@ -137,7 +137,7 @@ namespace SharedControls {
 
 
                     string title = GetMessageTitle(msgId);
-                    Type msgType = BeltaraHost.TkMessageClassifierAttribute.GetMessageType(msgId);
+                    Type msgType = TekHost.TkMessageClassifierAttribute.GetMessageType(msgId);
                     bool hasSubTypes = msgType != null;
 
                     TreeBoxItem root = new TreeBoxItem(title, msgId, hasSubTypes, hasSubTypes, 0);

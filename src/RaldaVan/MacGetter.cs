@@ -5,5 +5,5 @@ namespace SharedControls.RaldaVan
     /// <summary>
     /// Returns the current list on each call.
     /// </summary>
-    public delegate IList<VelvaLin.BeldaLio> MacGetter();
+    public delegate IList<TkMessages.TkMacAddr> MacGetter();
 }

@@ -377,12 +377,31 @@ namespace SharedControls.RaldaVan
         {
             if (itm.Parent == null) return 0;
             int val = 0;
-            foreach (GridItem sib in itm.Parent.GridItems)
+            foreach (GridItem sib in InDescriptorOrder(itm.Parent))
             {
                 if (sib == itm) break;
                 val += CalculateByteSizeForGridItem(sib);
             }
             return val;
+        }
+
+        /// <summary>
+        /// A grid may list rows sorted by label whatever PropertySort says (Mono's does), so the
+        /// rows are put back in the order their descriptors give, which is the packed order.
+        /// </summary>
+        static IEnumerable<GridItem> InDescriptorOrder(GridItem parent)
+        {
+            PropertyDescriptorCollection props = parent.PropertyDescriptor == null
+                ? TypeDescriptor.GetProperties(parent.Value)
+                : parent.PropertyDescriptor.Converter.GetProperties(parent.Value);
+            List<string> names = new List<string>();
+            foreach (PropertyDescriptor pd in props)
+                names.Add(pd.DisplayName);
+            List<GridItem> items = new List<GridItem>();
+            foreach (GridItem item in parent.GridItems)
+                items.Add(item);
+            items.Sort((a, b) => names.IndexOf(a.Label).CompareTo(names.IndexOf(b.Label)));
+            return items;
         }
 
 

@@ -92,5 +92,33 @@ namespace SharedControls.RaldaVan
         {
             return null;
         }
+
+        /// <summary>
+        /// Read for the value swatch when HasInvalidState; a value is valid unless an editor says
+        /// otherwise.
+        /// </summary>
+        public virtual bool IsInvalid(object currentValue)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Edits through a drop-down: showDropDown blocks until the drop-down closes, and
+        /// closeDropDown closes it from inside. The result replaces the value; by default the
+        /// original value is kept.
+        /// </summary>
+        public virtual object PerformEdit(object originalValue, Action<Control> showDropDown, MethodInvoker closeDropDown)
+        {
+            return originalValue;
+        }
+
+        /// <summary>
+        /// Edits through a modal dialog that showDialog shows; by default the original value is
+        /// kept.
+        /// </summary>
+        public virtual object PerformEdit(object originalValue, Func<Form, DialogResult> showDialog)
+        {
+            return originalValue;
+        }
     }
 }

@@ -207,8 +207,8 @@ namespace SharedControls.RaldaVan
 				if (subType == typeof (byte)) return "Byte String";
 				
 				string name = t.Name;
-				// The prefix test checks seven characters yet only two are removed.
-				if (name.StartsWith ("Galdara")) name = name.Substring (2);
+				// Every list type is named Tk..., and the "Tk" prefix is dropped.
+				if (name.StartsWith ("Tk")) name = name.Substring (2);
 				int backtickIdx = name.IndexOf ('`');
 				if (backtickIdx >= 0) name = name.Substring (0, backtickIdx);
 				name = util.SpaceOnCapsAndCapAcros (name);

@@ -39,6 +39,15 @@ namespace SharedControls.RaldaVan
 			return false;
 		}
 
+		/// <summary>
+		/// A grid that looks descriptors up by name (Mono's does) needs each list item's name to
+		/// be its own.
+		/// </summary>
+		public override string Name
+		{
+			get { return ListIndex >= 0 ? base.Name + "[" + ListIndex + "]" : base.Name; }
+		}
+
 		public override Type ComponentType
 		{
 			get { return this.Field.DeclaringType; }
@@ -71,8 +80,10 @@ namespace SharedControls.RaldaVan
 
 		public override object GetValue(object component)
 		{
-			if (ListIndex >= 0) return RaldaVanMethods.GetListItem (component, ListIndex);
-			return Field.GetValue (component);
+			// The grid can pass the descriptor wrapper, so reads come from the wrapped message.
+			object inner = (component is TkMessageTypeDescriptor) ? ((TkMessageTypeDescriptor)component).Message : component;
+			if (ListIndex >= 0) return RaldaVanMethods.GetListItem (inner, ListIndex);
+			return Field.GetValue (inner);
 		}
 
 		public override void SetValue(object component, object value)

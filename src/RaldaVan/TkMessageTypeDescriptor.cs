@@ -80,13 +80,10 @@ namespace SharedControls.RaldaVan {
     }
 
     public object GetPropertyOwner(PropertyDescriptor pd) {
-      // The grid passes the returned owner as the component argument, so header descriptors
-      // receive the TkMessageHeader rather than the message.
-      if (pd is MessageHeaderPropertyDescriptorBase) {
-        return Info.MessageHeader;
-      }
-
-      return this.Message;
+      // The grid passes the returned owner as the component argument. This descriptor owns every
+      // row, and each row's descriptor takes the header or the message from it: a grid that
+      // keeps the first owner for all rows (Mono's does) then still reaches the right object.
+      return this;
     }
 
     private List<PropertyDescriptor> GetHeaderPropertyDescriptors() {
@@ -145,10 +142,18 @@ namespace SharedControls.RaldaVan {
       public string FieldName { get; set; }
 
       /// <summary>
-      /// Every header descriptor shares the internal name "HeaderAttr"; the grid shows DisplayName
-      /// instead.
+      /// Every header descriptor is created with the internal name "HeaderAttr"; the grid shows
+      /// DisplayName instead.
       /// </summary>
       public MessageHeaderPropertyDescriptorBase() : base("HeaderAttr", new Attribute[] { }) { }
+
+      /// <summary>
+      /// A grid that looks descriptors up by name (Mono's does) needs each header field's name to
+      /// be its own.
+      /// </summary>
+      public override string Name {
+        get { return FieldName; }
+      }
 
       public override bool CanResetValue(object component) {
         return false;
@@ -173,6 +178,13 @@ namespace SharedControls.RaldaVan {
       public override string Description {
         get { return FieldDescription; }
       }
+
+      /// <summary>
+      /// The owner the grid passes is the message's descriptor, which holds the header.
+      /// </summary>
+      protected static TkMessageHeader GetHeader(object component) {
+        return ((TkMessageTypeDescriptor)component).Info.MessageHeader;
+      }
     }
 
     private class MessageHeaderPropertyDescriptor<T> : MessageHeaderPropertyDescriptorBase {
@@ -189,7 +201,7 @@ namespace SharedControls.RaldaVan {
       }
 
       public override object GetValue(object component) {
-        return ValueGetter((TkMessageHeader)component);
+        return ValueGetter(GetHeader(component));
       }
 
       public override bool IsReadOnly {
@@ -206,7 +218,7 @@ namespace SharedControls.RaldaVan {
 
       public override void SetValue(object component, object value) {
         // An invalid cast if value is not a T.
-        ValueSetter((TkMessageHeader)component, (T)value);
+        ValueSetter(GetHeader(component), (T)value);
       }
     }
   }
