@@ -65,6 +65,9 @@ namespace SharedControls.Tests
 				Assert.Equal("10.9.9.9", after.Ethernet.OltIP.ToString());
 				Assert.Equal(ConnectionType.Comtrol, before.Type);
 				Assert.Equal("10.9.9.9,10.1.1.1,10.1.1.2", dialog.OltIPHistory);
+
+				Ui.Get<CompactIpV4Control>(dialog, "ipHost").Text = "fe80::1";
+				Assert.Equal("0.0.0.0", dialog.ConnectionInfo.Ethernet.HostIP.ToString());
 			}
 		}
 

@@ -117,6 +117,23 @@ namespace SharedControls.Tests
 		}
 
 		[Fact]
+		public void ShrinkingAQueueSetKeepsItsSelectionOnTheSet()
+		{
+			var info = SampleQueues();
+			info.Ports[0].Sizes.Clear();
+			var map = new OnuPortMapControl { SuggestedSize = new Size(240, 150), OnuQueueInfo = info };
+			map.SelectedPort = new KeyValuePair<PortType, int>(PortType.Epon, 0);
+			var queue = All(Shown(map)).OfType<QueueSetGlyph>().Single().GetQueue(3);
+			Point q = RealCenter(queue);
+			Ui.Click(map, q.X, q.Y);
+			Assert.Equal(3, map.SelectedQueue);
+			info.Ports[1].Sizes = new List<byte> { 25, 25 };
+			map.LayoutAndResize();
+			Assert.Equal(1, map.SelectedQueueSet);
+			Assert.Equal(0, map.SelectedQueue);
+		}
+
+		[Fact]
 		public void RuleSupportFollowsTheChipFamily()
 		{
 			Assert.True(OnuRuleCommon.IsSupported(0, 0x3714, OnuRuleAction.AddVlanTag));
