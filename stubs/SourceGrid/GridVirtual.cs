@@ -3,6 +3,7 @@
 // cell and the cell's value model for its text. Fixed rows stay on top while the others scroll;
 // a click selects a whole row; dragging a fixed row's column border resizes that column.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using SourceGrid.Cells;
@@ -180,16 +181,21 @@ namespace SourceGrid
 			vScroll.Value = Math.Min(vScroll.Value, scrollable - vScroll.LargeChange);
 		}
 
+		/// <summary>The rows in the order they are shown: the fixed rows, then the rest from the scroll position on.</summary>
+		private IEnumerable<int> DisplayedRows()
+		{
+			for (int row = 0; row < FixedCount; row++)
+				yield return row;
+			for (int row = TopScrollRow; row < Rows.Count; row++)
+				yield return row;
+		}
+
 		/// <summary>The row at a client y, or -1 below the last row.</summary>
 		private int RowAt(int y)
 		{
 			int top = 0;
-			for (int row = 0; row < Rows.Count; row++)
+			foreach (int row in DisplayedRows())
 			{
-				if (row == FixedCount)
-					row = TopScrollRow;
-				if (row >= Rows.Count)
-					break;
 				top += Rows.GetHeight(row);
 				if (y < top)
 					return row;
@@ -267,11 +273,9 @@ namespace SourceGrid
 			base.OnPaint(e);
 			Graphics g = e.Graphics;
 			int y = 0;
-			for (int row = 0; row < Rows.Count && y < ClientSize.Height; row++)
+			foreach (int row in DisplayedRows())
 			{
-				if (row == FixedCount)
-					row = TopScrollRow;
-				if (row >= Rows.Count)
+				if (y >= ClientSize.Height)
 					break;
 				int height = Rows.GetHeight(row);
 				int x = 0;
