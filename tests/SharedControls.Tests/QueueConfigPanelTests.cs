@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -75,24 +76,15 @@ namespace SharedControls.Tests
 		{
 			var info = PortMapTests.SampleQueues();
 			var panel = new OnuQueueConfigPanel(info) { VerifyQueues = true };
-			using (Form host = Ui.Host(panel, 520, 460))
+			using (Ui.Host(panel, 520, 460))
 			{
 				var warnings = new List<string>();
-				var closer = new Timer { Interval = 50 };
-				closer.Tick += (s, e) =>
-				{
-					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != host).ToList())
-					{
-						warnings.Add(f.Text);
-						f.Close();
-					}
-				};
-				closer.Start();
-				Ui.Call(panel, "OnLeave", System.EventArgs.Empty);
+				Action leave = () => Ui.Call(panel, "OnLeave", EventArgs.Empty);
+				Action<Form> close = f => { warnings.Add(f.Text); f.Close(); };
+				Ui.Answer(leave, close);
 				Assert.Empty(warnings);
 				info.Links[0].Sizes = new List<byte> { 255, 255, 255 };
-				Ui.Call(panel, "OnLeave", System.EventArgs.Empty);
-				closer.Stop();
+				Ui.Answer(leave, close);
 				Assert.Equal(new[] { "Warning" }, warnings);
 			}
 		}

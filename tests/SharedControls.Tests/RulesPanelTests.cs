@@ -23,25 +23,6 @@ namespace SharedControls.Tests
 			return onu;
 		}
 
-		/// <summary>Runs open, which shows a modal form; when a form of type T shows, answer handles it.</summary>
-		static void Answer<T>(Action open, Action<T> answer) where T : Form
-		{
-			var before = Application.OpenForms.Cast<Form>().ToList();
-			var timer = new Timer { Interval = 30 };
-			timer.Tick += (s, e) =>
-			{
-				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && !before.Contains(f));
-				if (form != null)
-				{
-					timer.Stop();
-					answer(form);
-				}
-			};
-			timer.Start();
-			open();
-			timer.Stop();
-		}
-
 		static void ChooseAction(OnuRuleEditorDialog dialog, string name)
 		{
 			var actions = Ui.Get<ComboBox>(dialog, "ComboBoxAction");
@@ -68,7 +49,7 @@ namespace SharedControls.Tests
 				Assert.Equal(1, panel.SelectedPort);
 				Assert.Equal(new[] { "<pri 00> do (Set Destination to [Link 1, Q 2])", "<pri 00> do (Set Destination to [Link 1, Q 2] and Forward)" }, Shown(panel));
 
-				Answer<OnuRuleEditorDialog>(Ui.Get<Button>(panel, "ButtonAdd").PerformClick, d =>
+				Ui.Answer<OnuRuleEditorDialog>(Ui.Get<Button>(panel, "ButtonAdd").PerformClick, d =>
 				{
 					ChooseAction(d, "Discard");
 					Ui.Get<ComboBox>(d, "ComboBoxPri").SelectedIndex = 5;
@@ -79,7 +60,7 @@ namespace SharedControls.Tests
 				Assert.Equal(1, changes);
 
 				list.SelectedIndex = 0;
-				Answer<OnuRuleEditorDialog>(Ui.Get<Button>(panel, "ButtonModify").PerformClick, d =>
+				Ui.Answer<OnuRuleEditorDialog>(Ui.Get<Button>(panel, "ButtonModify").PerformClick, d =>
 				{
 					Ui.Get<CheckBox>(d, "CheckBoxVolatile").Checked = true;
 					Ui.Get<Button>(d, "ButtonOk").PerformClick();
@@ -128,7 +109,7 @@ namespace SharedControls.Tests
 				Assert.Equal(1, applied);
 
 				string error = null;
-				Answer<Form>(Ui.Get<Button>(panel, "ButtonAdd").PerformClick, f => { error = f.Text; f.Close(); });
+				Ui.Answer<Form>(Ui.Get<Button>(panel, "ButtonAdd").PerformClick, f => { error = f.Text; f.Close(); });
 				Assert.Equal("Error", error);
 				Assert.Equal(2, panel.Rules[1].Count);
 			}

@@ -58,5 +58,24 @@ namespace SharedControls.Tests
 			Application.DoEvents();
 			return form;
 		}
+
+		/// <summary>Runs open, which shows a modal form; when a form of type T shows, answer handles it.</summary>
+		public static void Answer<T>(Action open, Action<T> answer) where T : Form
+		{
+			var before = Application.OpenForms.Cast<Form>().ToList();
+			var timer = new Timer { Interval = 30 };
+			timer.Tick += (s, e) =>
+			{
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && !before.Contains(f));
+				if (form != null)
+				{
+					timer.Stop();
+					answer(form);
+				}
+			};
+			timer.Start();
+			open();
+			timer.Stop();
+		}
 	}
 }
