@@ -385,7 +385,7 @@ namespace SharedControls
                 {
                     if (ch == '\n')
                     {
-                        lines.Add(String.Empty);
+                        lines.Insert(cursor.Y + 1, String.Empty);
                         cursor = new Point(0, cursor.Y + 1);
                     }
                     else
@@ -518,6 +518,11 @@ namespace SharedControls
                 }
 
                 ClearLineToCursor();
+                // On the row after the last line there is no line to clear, but the rows above were.
+                if (cursor.Y == lines.Count)
+                {
+                    OnDataChanged(EventArgs.Empty);
+                }
             }
         }
 
@@ -537,7 +542,7 @@ namespace SharedControls
             {
                 if (lines[cursor.Y].Length <= cursor.X)
                 {
-                    lines[cursor.Y] = String.Empty;
+                    lines[cursor.Y] = new String(' ', cursor.X);
                 }
                 else
                 {

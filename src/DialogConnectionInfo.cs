@@ -214,7 +214,7 @@ namespace SharedControls
             // A new address goes in front, and a known one keeps its place. Trimming then drops
             // the oldest. Example: with a maximum of 8 and 8 entries, a new address makes 9 and
             // the last is removed.
-            if (!OltIPHistory.Contains(ip))
+            if (Array.IndexOf(OltIPHistory.Split(','), ip) < 0)
                 OltIPHistory = OltIPHistory.Length == 0 ? ip : ip + "," + OltIPHistory;
             List<string> parts = new List<string>(OltIPHistory.Split(','));
             while (parts.Count > MaxOltIPHistorySize)

@@ -50,7 +50,6 @@ namespace SharedControls
             this.pnlOverlay.Size = new System.Drawing.Size(400, 320);
             this.pnlOverlay.TabIndex = 0;
             this.pnlOverlay.SizeChanged += new System.EventHandler(this.pnlOverlay_SizeChanged);
-            this.btnHide.Click += new System.EventHandler(this.btnHide_Click);
             //
             // btnHide
             //

@@ -194,9 +194,9 @@ namespace SharedControls
                 case ParamType.Number:
                     FixedNumericUpDown numeric = new FixedNumericUpDown()
                     {
-                        Value = param.NumericValue,
                         Minimum = param.Minimum,
                         Maximum = param.Maximum,
+                        Value = param.NumericValue,
                     };
                     numeric.Tag = param;
                     // Stores the value before raising the event, so handlers that call

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -40,7 +41,7 @@ namespace SharedControls
 		{
 			// Each child is emptied recursively before it is disposed, so the whole subtree is
 			// disposed depth-first.
-			foreach (Control c in ctrl.Controls)
+			foreach (Control c in ctrl.Controls.Cast<Control>().ToArray())
 			{
 				SuperClear(c);
 				c.Dispose();

@@ -87,12 +87,18 @@ namespace SharedControls.Tests
 			grid.ClearLineFromCursor();
 			Assert.Equal("   d", grid.Lines[1]);
 			grid.ClearToCursor();
-			Assert.Equal(new[] { "", "", "three" }, grid.Lines);
+			Assert.Equal(new[] { "", "    ", "three" }, grid.Lines);
 			grid.CursorLocation = new Point(0, 1);
 			grid.ClearFromCursor();
 			Assert.Equal(new[] { "", "" }, grid.Lines);
 			grid.ClearAll();
 			Assert.Empty(grid.Lines);
+
+			grid.Lines = new[] { "abc", "def" };
+			grid.CursorLocation = new Point(3, 0);
+			grid.InsertChar('\n');
+			Assert.Equal(new[] { "abc", "", "def" }, grid.Lines);
+			Assert.Equal(new Point(0, 1), grid.CursorLocation);
 		}
 
 		[Fact]
@@ -234,10 +240,10 @@ namespace SharedControls.Tests
 			Assert.Equal("went wrong", panel.TitleLabel);
 			Assert.Equal("(InvalidOperationException)", panel.TypeLabel);
 			Assert.Contains("ErrorOverlayPanelShowsTheExceptionAndHides", panel.StackLabel);
-			bool hidden = false;
-			panel.HideSignaled += (s, e) => hidden = true;
+			int hidden = 0;
+			panel.HideSignaled += (s, e) => hidden++;
 			Ui.Get<Button>(panel, "btnHide").PerformClick();
-			Assert.True(hidden);
+			Assert.Equal(1, hidden);
 		}
 
 		[Fact]
@@ -283,11 +289,12 @@ namespace SharedControls.Tests
 				FilterRulesCommon.GetFilterOperatorsSorted().Select(FilterRulesCommon.GetFilterOperatorSymbol));
 			var panel = new Panel();
 			var inner = new Panel();
-			inner.Controls.Add(new Label());
-			panel.Controls.Add(inner);
+			inner.Controls.AddRange(new Control[] { new Label(), new Label() });
+			var all = new Control[] { new Label(), inner, new Label() }.Concat(inner.Controls.Cast<Control>()).ToList();
+			panel.Controls.AddRange(all.Take(3).ToArray());
 			SharedControlCommon.SuperClear(panel);
 			Assert.Empty(panel.Controls);
-			Assert.True(inner.IsDisposed);
+			Assert.All(all, c => Assert.True(c.IsDisposed));
 		}
 	}
 }

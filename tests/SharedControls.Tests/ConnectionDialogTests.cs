@@ -42,7 +42,7 @@ namespace SharedControls.Tests
 			var info = new ConnectionInfo { Type = ConnectionType.Comtrol };
 			info.Comtrol.IP = Ip("10.2.2.2");
 			info.Comtrol.Port = 9000;
-			using (var dialog = new DialogConnectionInfo { OltIPHistory = "10.1.1.1,10.1.1.2,10.1.1.3", MaxOltIPHistorySize = 3 })
+			using (var dialog = new DialogConnectionInfo { OltIPHistory = "10.1.1.10,10.1.1.2,10.1.1.3", MaxOltIPHistorySize = 3 })
 			{
 				dialog.ConnectionInfo = info;
 				dialog.Show();
@@ -55,16 +55,16 @@ namespace SharedControls.Tests
 				Ui.Get<TabControl>(dialog, "tabConnTypes").SelectedIndex = 2;
 				Ui.Get<NumericUpDown>(dialog, "numSerialPort").Value = 3;
 				Ui.Get<NumericUpDown>(dialog, "numSerialBaud").Value = 19200;
-				Ui.Get<CompactIpV4Control>(dialog, "ipOlt").Text = "10.9.9.9";
+				Ui.Get<CompactIpV4Control>(dialog, "ipOlt").Text = "10.1.1.1";
 				Ui.Get<Button>(dialog, "btnOk").PerformClick();
 
 				ConnectionInfo after = dialog.ConnectionInfo;
 				Assert.Equal(ConnectionType.Serial, after.Type);
 				Assert.Equal(3, after.Serial.Port);
 				Assert.Equal(19200, after.Serial.BaudRate);
-				Assert.Equal("10.9.9.9", after.Ethernet.OltIP.ToString());
+				Assert.Equal("10.1.1.1", after.Ethernet.OltIP.ToString());
 				Assert.Equal(ConnectionType.Comtrol, before.Type);
-				Assert.Equal("10.9.9.9,10.1.1.1,10.1.1.2", dialog.OltIPHistory);
+				Assert.Equal("10.1.1.1,10.1.1.10,10.1.1.2", dialog.OltIPHistory);
 
 				Ui.Get<CompactIpV4Control>(dialog, "ipHost").Text = "fe80::1";
 				Assert.Equal("0.0.0.0", dialog.ConnectionInfo.Ethernet.HostIP.ToString());

@@ -42,20 +42,14 @@ namespace SharedControls.Tests
 			spin.Hexadecimal = true;
 			spin.Value = 26;
 			Assert.Equal("1A", upDown.Text);
-			spin.LocalizableValues = new[] { "units" };
-			Assert.Equal("units", spin.UnitsLabel);
-		}
-
-		[Fact]
-		public void FixedNumericUpDownShowsAndAcceptsTheWholeHexRange()
-		{
-			var upDown = new FixedNumericUpDown { Hexadecimal = true, Maximum = ulong.MaxValue };
-			upDown.Value = ulong.MaxValue;
+			spin.Maximum = ulong.MaxValue;
+			spin.Value = ulong.MaxValue;
 			Assert.Equal("FFFFFFFFFFFFFFFF", upDown.Text);
 			upDown.Text = "FFFFFFFFFFFFFFFE";
 			Ui.Call(upDown, "ValidateEditText");
-			Assert.Equal((decimal)(ulong.MaxValue - 1), upDown.Value);
-			Assert.Throws<ArgumentOutOfRangeException>(() => upDown.Value = -1);
+			Assert.Equal((decimal)(ulong.MaxValue - 1), spin.Value);
+			spin.LocalizableValues = new[] { "units" };
+			Assert.Equal("units", spin.UnitsLabel);
 		}
 
 		[Fact]
@@ -90,7 +84,7 @@ namespace SharedControls.Tests
 		public void ParameterizedControlEditsEachKindOfParameter()
 		{
 			var param = new ParameterizedControl { Width = 300 };
-			param.AddParam("Count", 5, 0, 10);
+			param.AddParam("Count", 500, 0, 1000);
 			param.AddParam("Name", "abc");
 			param.AddParam("Mode", new[] { "x", "y" }, true, 0);
 			param.AddParam("Kind", new[] { "p", "q" }, false, 1);

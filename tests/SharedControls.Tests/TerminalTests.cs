@@ -57,6 +57,12 @@ namespace SharedControls.Tests
 				Assert.Equal(0, grid.TopRow);
 				hBar.Value = 7;
 				Assert.Equal(7, grid.LeftColumn);
+
+				grid.Lines = new[] { new string('x', 100), new string('y', 80) };
+				grid.CursorLocation = new Point(0, 2);
+				grid.ClearToCursor();
+				Assert.Equal(new[] { "", "" }, grid.Lines);
+				Assert.False(hBar.Enabled);
 			}
 		}
 
@@ -102,6 +108,12 @@ namespace SharedControls.Tests
 				term.ProcessMultiCharacterInput("\x1b[?25h\x1b[2J\x1b[K\x1b[1J");
 				Assert.True(grid.CursorVisible);
 				Assert.Empty(grid.Lines);
+				foreach (string clear in new[] { "\x1b[2K", "\x1b[1K", "\x1b[1J" })
+				{
+					term.ProcessMultiCharacterInput("abc" + clear + "xyz\r\nnext");
+					Assert.Equal(new[] { "   xyz", "next" }, grid.Lines);
+					term.ProcessMultiCharacterInput("\x1b[2J");
+				}
 
 				term.ProcessMultiCharacterInput(string.Concat(Enumerable.Range(0, 30).Select(i => i + "\n")));
 				Assert.Equal(grid.CursorLocation.Y - grid.ControlSizeInCells.Height + 1, grid.TopRow);
