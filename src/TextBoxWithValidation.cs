@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using System.Threading;
 using System.ComponentModel;
+using System.Reflection;
 
 namespace SharedControls
 {
@@ -33,8 +34,9 @@ namespace SharedControls
         {
             get
             {
-                // Reading Text first commits or reverts the pending edit.
-                if(textSettingCount == 0) SyncValues();
+                // A caller's read of Text first commits or reverts the pending edit. WinForms' own
+                // reads do not: Mono's TextBox reads Text on each key and paint.
+                if(textSettingCount == 0 && Assembly.GetCallingAssembly() != typeof(TextBox).Assembly) SyncValues();
                 return base.Text;
             }
             set

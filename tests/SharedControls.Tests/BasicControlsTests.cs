@@ -63,6 +63,33 @@ namespace SharedControls.Tests
 		}
 
 		[Fact]
+		public void TypedTextIsCheckedOnLeavingAndOnEnter()
+		{
+			var box = new FloatingPointInputBox { Value = 3.5f };
+			var other = new TextBox();
+			int changes = 0;
+			box.TextChanged += (s, e) => changes++;
+			using (var form = Ui.Host(box))
+			{
+				form.Controls.Add(other);
+				foreach (string typed in new[] { "-2.5", "1..2" })
+				{
+					box.Focus();
+					box.SelectAll();
+					Ui.Keys(box, typed);
+					other.Focus();
+					Assert.Equal(-2.5f, box.Value);
+				}
+				box.Focus();
+				box.SelectAll();
+				changes = 0;
+				Ui.Keys(box, "12\r");
+				Assert.Equal(1, changes);
+				Assert.Equal(12f, box.Value);
+			}
+		}
+
+		[Fact]
 		public void CharacterGridEditsLines()
 		{
 			var grid = new CharacterGridControl { Lines = new[] { "ab", "cd" } };

@@ -43,6 +43,12 @@ namespace SharedControls.Tests
 			foreach (char ch in keys) Call(c, "OnKeyPress", new KeyPressEventArgs(ch));
 		}
 
+		/// <summary>Types through the control's own key handling, as WM_CHAR messages.</summary>
+		public static void Keys(Control c, string keys)
+		{
+			foreach (char ch in keys) Call(c, "WndProc", Message.Create(c.Handle, 0x0102, (IntPtr)ch, IntPtr.Zero));
+		}
+
 		public static void Click(Control c, int x, int y, MouseButtons button = MouseButtons.Left)
 		{
 			Call(c, "OnMouseDown", new MouseEventArgs(button, 1, x, y, 0));
