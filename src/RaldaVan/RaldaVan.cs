@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
@@ -309,7 +310,17 @@ namespace SharedControls.RaldaVan
             ret.PropertyValueChanged += delegate(object sender, PropertyValueChangedEventArgs e)
             {
                 PropertyGrid pg = (PropertyGrid)sender;
+                // Mono's Refresh rebuilds every row collapsed and selects the first, where .NET's
+                // keeps them, so the expanded rows and the edited row are found again by label.
+                string selected = LabelPath(pg.SelectedGridItem);
+                List<string> expanded = AllRows(Root(pg.SelectedGridItem)).Where(r => r.Expanded).Select(LabelPath).ToList();
                 pg.Refresh();
+                foreach (GridItem row in AllRows(Root(pg.SelectedGridItem)))
+                {
+                    string path = LabelPath(row);
+                    if (expanded.Contains(path) && !row.Expanded) row.Expanded = true;
+                    if (path == selected && row != pg.SelectedGridItem) pg.SelectedGridItem = row;
+                }
                 if (pg.SelectedGridItem.Expandable && !pg.SelectedGridItem.Expanded)
                 {
                     RecursiveExpand(pg.SelectedGridItem);
@@ -330,6 +341,27 @@ namespace SharedControls.RaldaVan
 
             ret.ExpandAllGridItems();
             return ret;
+        }
+
+        static string LabelPath(GridItem itm)
+        {
+            return itm.Parent == null ? "" : LabelPath(itm.Parent) + "\n" + itm.Label;
+        }
+
+        static GridItem Root(GridItem itm)
+        {
+            return itm.Parent == null ? itm : Root(itm.Parent);
+        }
+
+        /// <summary>
+        /// The row and every row below it, each before its children.
+        /// </summary>
+        static List<GridItem> AllRows(GridItem itm)
+        {
+            List<GridItem> rows = new List<GridItem> { itm };
+            foreach (GridItem sub in itm.GridItems)
+                rows.AddRange(AllRows(sub));
+            return rows;
         }
 
         /// <summary>

@@ -215,6 +215,18 @@ namespace SharedControls.Tests
 		}
 
 		[Fact]
+		public void AnEditKeepsTheRowsExpandedAndTheEditedRowSelected()
+		{
+			var editor = Editor(new SetLinkConfig());
+			PropertyGrid grid = Grid(editor);
+			grid.SelectedGridItem = Row(editor, "Profile");
+			DropDown(Row(editor, "Profile"), c => ((ListBox)c).SelectedIndex = 0);
+			Assert.Same(Row(editor, "Profile"), grid.SelectedGridItem);
+			Assert.True(grid.SelectedGridItem.Expanded);
+			Assert.True(Row(editor, "Queues", "Queues [1]").Expanded);
+		}
+
+		[Fact]
 		public void MasksAndReadOnlyLimitTheFields()
 		{
 			var editor = Editor(new SetLinkConfig());
