@@ -306,6 +306,9 @@ namespace SharedControls
 				DoClear();
 
 				byte[] value = this.Value;
+				// A paste that would pass the maximum length keeps only the bytes that still fit.
+				if (_maxLen >= 0 && newVal.Length > _maxLen - value.Length)
+					Array.Resize(ref newVal, Math.Max(0, _maxLen - value.Length));
 				byte[] finalVal = new byte[newVal.Length + value.Length];
 				// The selection start is turned into a byte index, rounding up a caret that sits
 				// inside a byte. Position 4 gives index 2.

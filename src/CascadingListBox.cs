@@ -120,8 +120,9 @@ namespace SharedControls
                 else
                 {
                     // The path comes back leaf first. For A > B > C it is [C, B, A], and reversing
-                    // it gives [A, B, C] to match box order.
-                    path = GetReversePathToItem(items, value);
+                    // it gives [A, B, C] to match box order. An item not in the tree clears the
+                    // selection.
+                    path = GetReversePathToItem(items, value) ?? new ItemList();
                     path.Reverse();
                 }
 
@@ -371,7 +372,8 @@ namespace SharedControls
             // This runs before the loop so that boxes from the old path are hidden first.
             RefreshForListBoxChanged(-1);
 
-            for (int i = 0; i < list.Count; i++)
+            // Levels past the last box are never shown, so they are not selected either.
+            for (int i = 0; i < list.Count && i < listBoxes.Count; i++)
             {
                 var cur = listBoxes[i];
                 if (cur.Items.Contains(list[i]))
@@ -457,10 +459,12 @@ namespace SharedControls
                 {
                     bgColor = SelectionBackColor;
                 }
-                graph.FillRectangle(new SolidBrush(bgColor), 0, 0, bmp.Width, bmp.Height);
+                using (var bgBrush = new SolidBrush(bgColor))
+                    graph.FillRectangle(bgBrush, 0, 0, bmp.Width, bmp.Height);
                 if (e.Index == hot)
                 {
-                    graph.DrawRectangle(new Pen(SelectionForeColor), 0, 0, bmp.Width - 1, bmp.Height - 1);
+                    using (var hotPen = new Pen(SelectionForeColor))
+                        graph.DrawRectangle(hotPen, 0, 0, bmp.Width - 1, bmp.Height - 1);
                 }
 
                 var item = (Item)Items[e.Index];
@@ -493,6 +497,12 @@ namespace SharedControls
                 e.Graphics.DrawImage(bmp, e.Bounds, 0, 0, e.Bounds.Width, e.Bounds.Height, GraphicsUnit.Pixel);
                 bmp.Dispose();
                 graph.Dispose();
+                fgBrush.Dispose();
+                if (selected)
+                {
+                    font.Dispose();
+                    arrowFont.Dispose();
+                }
             }
 
             protected override void WndProc(ref Message pMsg)
@@ -519,7 +529,8 @@ namespace SharedControls
                 var bottomHeight = draw.Height - (Items.Count * ItemHeight);
                 if (bottomHeight > 0)
                 {
-                    g.FillRectangle(new SolidBrush(BackColor), 0, Items.Count * ItemHeight, ClientSize.Width, bottomHeight);
+                    using (var bgBrush = new SolidBrush(BackColor))
+                        g.FillRectangle(bgBrush, 0, Items.Count * ItemHeight, ClientSize.Width, bottomHeight);
                     return;
                 }
 
@@ -537,7 +548,8 @@ namespace SharedControls
 
                     if (emptyPixels > 0)
                     {
-                        g.FillRectangle(new SolidBrush(BackColor), 0, ClientSize.Height - emptyPixels, ClientSize.Width, emptyPixels);
+                        using (var bgBrush = new SolidBrush(BackColor))
+                            g.FillRectangle(bgBrush, 0, ClientSize.Height - emptyPixels, ClientSize.Width, emptyPixels);
                     }
                 }
             }
@@ -663,11 +675,18 @@ namespace SharedControls
                 // be drawn.
                 e.Graphics.DrawLine(borderPen, Width - 1, 0, Width - 1, Height);
 
-                e.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), new RectangleF(0, 0, Width, Height), new StringFormat()
+                var textBrush = new SolidBrush(ForeColor);
+                var format = new StringFormat()
                 {
                     LineAlignment = StringAlignment.Center,
                     Alignment = StringAlignment.Center
-                });
+                };
+                e.Graphics.DrawString(Text, Font, textBrush, new RectangleF(0, 0, Width, Height), format);
+
+                format.Dispose();
+                textBrush.Dispose();
+                borderPen.Dispose();
+                bgBrush.Dispose();
             }
         }
     }

@@ -76,7 +76,8 @@ namespace SharedControls {
                 _vScrollMain.LargeChange = _itemHeight;
                 // One arrow click on the scrollbar moves one item.
                 _vScrollMain.SmallChange = _itemHeight;
-                ConditionallyInvalidate();
+                // The content height follows the item height, so the scroll range is recomputed.
+                ConditionallyInvalidateWithScrollbar();
             }
         }
         [Category("Appearance")]
@@ -143,9 +144,13 @@ namespace SharedControls {
             // 0 means unlimited. Otherwise the oldest entries are dropped until there is room for
             // one more. For example, capacity 3 holding 3 drops one, then the add brings it back
             // to 3.
+            // The shift anchor moves down with the items, and is lost with its own item.
             if (BufferCapacity > 0)
-                while (_items.Count >= BufferCapacity)
+                while (_items.Count >= BufferCapacity) {
                     _items.RemoveAt(0);
+                    if (_shiftSelPoint >= 0)
+                        _shiftSelPoint--;
+                }
             // Trimming or removal can leave the shift anchor past the end. Clamping keeps it a
             // valid index, or -1 when the list is empty.
             if (_shiftSelPoint >= _items.Count)
@@ -213,8 +218,9 @@ namespace SharedControls {
         protected override void OnPaint(PaintEventArgs e) {
             // full background first
             ControlPaint.DrawBorder3D(e.Graphics, new Rectangle(0, 0, Width, Height), Border3DStyle.Sunken, Border3DSide.All);
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), LEFT_X_MARGIN, TOP_Y_MARGIN, (Width - LEFT_X_MARGIN - RIGHT_X_MARGIN - _vScrollMain.Width), Height - TOP_Y_MARGIN - BOTTOM_Y_MARGIN);
-            e.Graphics.Clip = new Region(new Rectangle(LEFT_X_MARGIN, TOP_Y_MARGIN, Width - _vScrollMain.Width - LEFT_X_MARGIN - RIGHT_X_MARGIN, Height - TOP_Y_MARGIN - BOTTOM_Y_MARGIN));
+            using (Brush bgBrush = new SolidBrush(BackColor))
+                e.Graphics.FillRectangle(bgBrush, LEFT_X_MARGIN, TOP_Y_MARGIN, (Width - LEFT_X_MARGIN - RIGHT_X_MARGIN - _vScrollMain.Width), Height - TOP_Y_MARGIN - BOTTOM_Y_MARGIN);
+            e.Graphics.SetClip(new Rectangle(LEFT_X_MARGIN, TOP_Y_MARGIN, Width - _vScrollMain.Width - LEFT_X_MARGIN - RIGHT_X_MARGIN, Height - TOP_Y_MARGIN - BOTTOM_Y_MARGIN));
 
             // fellow drawing variables below
             int x = (int) e.Graphics.ClipBounds.X, y = (int) e.Graphics.ClipBounds.Y - _topPixel;
@@ -303,7 +309,11 @@ namespace SharedControls {
 
                         y += ItemHeight;
                     }
+                    headerFont.Dispose();
                 }
+
+                textBrush.Dispose(); textPen.Dispose(); hoverTextBrush.Dispose(); normalBrush.Dispose();
+                hoverBrush.Dispose(); hoverPen.Dispose(); selectedBrush.Dispose(); selectedPen.Dispose();
 
                 if (y > e.Graphics.ClipBounds.Bottom)
                     return;
@@ -455,6 +465,7 @@ namespace SharedControls {
                 if (!listItem.Selected) {
                     for (int i = 0; i < _items.Count; i++)
                         _items[i].Selected = i == item;
+                    ConditionallyInvalidate();
                     return;
                 }
             } else {

@@ -131,7 +131,8 @@ namespace SharedControls
 		{
 			Rectangle box = this.ClientRectangle;
 			RectangleF inBox = new RectangleF (box.X, box.Y, box.Width, box.Height);
-			e.Graphics.FillRectangle (new SolidBrush (BackColor), inBox);
+			using (Brush bgBrush = new SolidBrush (BackColor))
+				e.Graphics.FillRectangle (bgBrush, inBox);
 			
 			// Nothing is filled when Current equals Min, which also avoids dividing by zero when
 			// Min equals Max.
@@ -141,6 +142,7 @@ namespace SharedControls
 				float pct = ((float)(Current - Min)) / ((float) (Max - Min));
 				RectangleF pb = new RectangleF (inBox.X, inBox.Y, inBox.X + pct * inBox.Width, inBox.Height);				
 				e.Graphics.FillRectangle (pbBrush, pb);
+				pbBrush.Dispose ();
 			}
 			
 			// draw label
@@ -148,12 +150,14 @@ namespace SharedControls
 			// The label is centred in both directions; text wider than the control starts at a
 			// negative x.
 			PointF textLoc = new PointF (inBox.X + (inBox.Width - textSize.Width) / 2, inBox.Y + (inBox.Height - textSize.Height) / 2);
-			e.Graphics.DrawString (this.Label, this.Font, new SolidBrush (this.ForeColor), textLoc);
+			using (Brush textBrush = new SolidBrush (this.ForeColor))
+				e.Graphics.DrawString (this.Label, this.Font, textBrush, textLoc);
 			
 			// draw border at end (so it doesn't get overwritten)
-			e.Graphics.DrawRectangle (new Pen (this.BorderColor, this.BorderWidth),
-			                          inBox.X, inBox.Y,
-			                          inBox.Width - 1, inBox.Height - 1);
+			using (Pen borderPen = new Pen (this.BorderColor, this.BorderWidth))
+				e.Graphics.DrawRectangle (borderPen,
+				                          inBox.X, inBox.Y,
+				                          inBox.Width - 1, inBox.Height - 1);
 		}
 
 		/// <summary>

@@ -43,8 +43,9 @@ namespace SharedControls
             {
                 Interlocked.Increment(ref textSettingCount);
 
-                // A rejected value is dropped silently and the box keeps its current text.
-                if(ValidateString(value))
+                // A rejected value is dropped silently and the box keeps its current text. The last
+                // known good value is always taken, so a revert to the initial empty text works.
+                if(ValidateString(value) || value == lastKnownGoodValue)
                 {
                     base.Text = value;
                     lastKnownGoodValue = value;
@@ -61,7 +62,7 @@ namespace SharedControls
 
 
         /// <summary>
-        /// Only ever assigned strings that passed Validator.
+        /// Only ever assigned strings that passed Validator, after the initial empty text.
         /// </summary>
         private string lastKnownGoodValue = "";
         protected override void OnValidated(EventArgs e)

@@ -196,7 +196,8 @@ namespace SharedControls
 				//Set up highlight
 				if (e.Index == _hot)
 					backc = SelectionBackColor;
-				g.FillRectangle(new SolidBrush(backc), 0, 0, drawSurf.Width, drawSurf.Height);
+				using (Brush backBrush = new SolidBrush(backc))
+					g.FillRectangle(backBrush, 0, 0, drawSurf.Width, drawSurf.Height);
 
 				//Get our lines to draw
 				bool[] topHalves, rightHalves, bottomHalves; GetLinesToDraw(e.Index, out topHalves, out bottomHalves, out rightHalves);
@@ -213,7 +214,8 @@ namespace SharedControls
 
 				//Draw shallow rectangle under our text.
 				if (e.Index == _hot)
-					g.DrawRectangle(new Pen(this.SelectionForeColor), 0,0, drawSurf.Width-1, drawSurf.Height-1);
+					using (Pen hotPen = new Pen(this.SelectionForeColor))
+						g.DrawRectangle(hotPen, 0,0, drawSurf.Width-1, drawSurf.Height-1);
 
 				//Draw text~
 				SizeF textSize = g.MeasureString(tItem.Item.ToString(), this.Font);
@@ -229,6 +231,10 @@ namespace SharedControls
 				//Trash it out
 				drawSurf.Dispose();
 				g.Dispose();
+				myPen.Dispose();
+				usedBrush.Dispose();
+				if (isSelected)
+					usedFont.Dispose();
 			}
 		}
 
@@ -258,7 +264,8 @@ namespace SharedControls
 			if (leftoverHeight > 0)
 			{
 				//Again, no items here
-				pGraphics.FillRectangle(new SolidBrush(this.BackColor), 0, Items.Count * this.ItemHeight, this.ClientSize.Width, leftoverHeight);
+				using (Brush backBrush = new SolidBrush(this.BackColor))
+					pGraphics.FillRectangle(backBrush, 0, Items.Count * this.ItemHeight, this.ClientSize.Width, leftoverHeight);
 			}
 			else if (IntegralHeight == false)
 			{
@@ -275,7 +282,8 @@ namespace SharedControls
 
 				//Paint our extra space
 				if (partialItems > 0)
-					pGraphics.FillRectangle(new SolidBrush(this.BackColor), 0, this.ClientSize.Height - partialItems, this.ClientSize.Width, partialItems);
+					using (Brush backBrush = new SolidBrush(this.BackColor))
+						pGraphics.FillRectangle(backBrush, 0, this.ClientSize.Height - partialItems, this.ClientSize.Width, partialItems);
 			}
 		}
 		#endregion

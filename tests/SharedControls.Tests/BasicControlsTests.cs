@@ -32,6 +32,12 @@ namespace SharedControls.Tests
 			var box = new ByteStringBox { MaximumLength = 2 };
 			Ui.Type(box, "12345");
 			Assert.Equal(new byte[] { 0x12, 0x34 }, box.Value);
+
+			box.MaximumLength = 3;
+			Clipboard.SetText("56 78");
+			Ui.Call(box, "OnKeyDown", new KeyEventArgs(Keys.V | Keys.Control));
+			Ui.Type(box, "9");
+			Assert.Equal(new byte[] { 0x12, 0x34, 0x56 }, box.Value);
 		}
 
 		[Fact]
@@ -231,6 +237,8 @@ namespace SharedControls.Tests
 				box.SelectedLeafItem = box.Items[1];
 				Assert.False(lists[1].Visible);
 				Assert.Same(box.Items[1], box.SelectedLeafItem);
+				box.SelectedLeafItem = new CascadingListBox.Item("not in the tree");
+				Assert.Null(box.SelectedLeafItem);
 			}
 		}
 
