@@ -470,14 +470,15 @@ namespace SharedControls
             if (CursorIsValid && (cursor.X > 0))
             {
                 string s = lines[cursor.Y];
-                if (cursor.X >= s.Length - 1)
+                // The character before the cursor goes: removed at the line's end, else blanked.
+                if (cursor.X >= s.Length)
                 {
                     lines[cursor.Y] = s.Substring(0, s.Length - 1);
                 }
                 else
                 {
-                    lines[cursor.Y] = s.Substring(0, cursor.X) + " " +
-                                                                 s.Substring(cursor.X + 1);
+                    lines[cursor.Y] = s.Substring(0, cursor.X - 1) + " " +
+                                                                 s.Substring(cursor.X);
                 }
 
                 cursor.Offset(-1, 0);
@@ -675,6 +676,11 @@ namespace SharedControls
                 }
             }
 
+            foreBrush.Dispose();
+            curForeBrush.Dispose();
+            curBackBrush.Dispose();
+            selForeBrush.Dispose();
+            selBackBrush.Dispose();
             base.OnPaint(e);
         }
 

@@ -32,12 +32,14 @@ namespace SharedControls {
             serialBuf = new StringBuilder();
 
             // The timer callback runs on a pool thread and is marshalled to the UI thread inside
-            // the callback. It flushes received bytes every 100 ms, starting at once.
+            // the callback. It flushes received bytes every 100 ms, starting at once, once the
+            // control has a window.
             timer = new System.Threading.Timer(TimerInterval, null, 0, 100); //Every 100ms
         }
 
         protected override void Dispose(bool disposing) {
             timer.Dispose();
+            SerialPort = null;
             base.Dispose(disposing);
         }
 
@@ -68,9 +70,16 @@ namespace SharedControls {
                 serialBuf.Append((Char)b);
         }
         private void TimerInterval(Object ignored) {
+            // Without a window there is no UI thread to run on, so the bytes wait in the buffer;
+            // a window destroyed while the call waits drops the call.
+            if (!IsHandleCreated)
+                return;
             if (InvokeRequired) {
                 MethodInvoker invoker = () => TimerInterval(null);
-                Invoke(invoker);
+                try {
+                    Invoke(invoker);
+                } catch (InvalidOperationException) when (IsDisposed || !IsHandleCreated) {
+                }
                 return;
             }
             string received;

@@ -132,6 +132,11 @@ namespace SharedControls.Tests
 			grid.InsertChar('\n');
 			Assert.Equal(new[] { "abc", "", "def" }, grid.Lines);
 			Assert.Equal(new Point(0, 1), grid.CursorLocation);
+
+			grid.Lines = new[] { "abcde" };
+			grid.CursorLocation = new Point(2, 0);
+			grid.DoBackspace();
+			Assert.Equal("a cde", grid.Lines[0]);
 		}
 
 		[Fact]

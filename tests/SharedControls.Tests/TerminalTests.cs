@@ -134,10 +134,12 @@ namespace SharedControls.Tests
 		{
 			var port = new MemorySerialPort();
 			var term = new SerialTerminalControl { Size = new Size(300, 100), SerialPort = port };
+			var grid = term.CharacterGrid;
+			Task.Run(() => port.Receive(Encoding.ASCII.GetBytes("ok\r\nready"))).Wait();
+			Thread.Sleep(250);
+			Assert.Empty(grid.Lines);
 			using (Ui.Host(term))
 			{
-				var grid = term.CharacterGrid;
-				Task.Run(() => port.Receive(Encoding.ASCII.GetBytes("ok\r\nready"))).Wait();
 				PumpUntil(() => grid.Lines.Length == 2);
 				Assert.Equal(new[] { "ok", "ready" }, grid.Lines);
 
