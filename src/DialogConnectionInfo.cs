@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using OltCommunicationLib;
 using System.Net;
+using System.Net.Sockets;
 
 namespace SharedControls
 {
@@ -156,7 +157,8 @@ namespace SharedControls
         {
             // populate host IP addresses
             String strHostName = Dns.GetHostName();
-            IPAddress[] iPAddresses = Dns.GetHostAddresses(strHostName);
+            // The host box holds IPv4 addresses only.
+            IPAddress[] iPAddresses = Array.FindAll(Dns.GetHostAddresses(strHostName), a => a.AddressFamily == AddressFamily.InterNetwork);
             foreach (IPAddress ip in iPAddresses)
             {
                 ToolStripMenuItem item = new ToolStripMenuItem(ip.ToString());
@@ -172,7 +174,7 @@ namespace SharedControls
                 ipHost.Text = iPAddresses[0].ToString();
 
             // populate OLT IP addresses
-            foreach (string subItem in OltIPHistory.Split(','))
+            foreach (string subItem in OltIPHistory.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 ToolStripMenuItem item = new ToolStripMenuItem(subItem);
                 item.Click += (subSender, subE) =>

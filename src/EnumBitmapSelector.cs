@@ -234,6 +234,7 @@ namespace SharedControls
             foreach (CheckBox child in _checkBoxes)
             {
                 Controls.Remove(child);
+                child.Dispose();
             }
             _checkBoxes.Clear();
             int count = 0;
@@ -253,9 +254,9 @@ namespace SharedControls
             {
                 var e = i;
                 var curEnumValTyped = Convert.ChangeType(e, Enum.GetUnderlyingType(_type));
-                int curEnumVal = Convert.ToInt32(curEnumValTyped);
-                // Zero has no bits and is represented by all boxes being unchecked. The Int32
-                // conversion throws for values beyond its range.
+                decimal curEnumVal = Convert.ToDecimal(curEnumValTyped);
+                // Zero has no bits and is represented by all boxes being unchecked. The decimal
+                // holds every underlying type, 64-bit and unsigned ones included.
                 if (curEnumVal == 0) continue;
 
                 string bitDisplayName;
@@ -338,20 +339,26 @@ namespace SharedControls
         {
             // Unchecking a disabled box here must not re-enter this scan through Chk_CheckChanged.
             _suspendEvents = true;
-            // A single forward pass: clearing a box late in the list does not re-evaluate earlier
-            // boxes that depend on it.
-            for (int idx = 0; idx < _checkBoxes.Count; idx++)
+            // Passes repeat while one clears a box, so a box earlier in the list that depends on a
+            // box cleared later is re-evaluated.
+            bool cleared;
+            do
             {
-                if (ShouldBeEnabled(idx))
+                cleared = false;
+                for (int idx = 0; idx < _checkBoxes.Count; idx++)
                 {
-                    _checkBoxes[idx].Enabled = true;
+                    if (ShouldBeEnabled(idx))
+                    {
+                        _checkBoxes[idx].Enabled = true;
+                    }
+                    else
+                    {
+                        cleared |= _checkBoxes[idx].Checked;
+                        _checkBoxes[idx].Checked = false;
+                        _checkBoxes[idx].Enabled = false;
+                    }
                 }
-                else
-                {
-                    _checkBoxes[idx].Checked = false;
-                    _checkBoxes[idx].Enabled = false;
-                }
-            }
+            } while (cleared);
             _suspendEvents = false;
         }
 

@@ -142,7 +142,7 @@ namespace SharedControls
         public void CreateParamControls()
         {
             SuspendLayout();
-            Controls.Clear();
+            SharedControlCommon.SuperClear(this);
 
             int labelWidth = 0;
             using (Graphics graphics = CreateGraphics())

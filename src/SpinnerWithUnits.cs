@@ -83,8 +83,10 @@ namespace SharedControls
 				decimal newValue = value;
 				if (newValue < Minimum) newValue = Minimum;
 				if (newValue > Maximum) newValue = Maximum;
+				// A change is raised by the up-down's own handler; an unchanged value is raised here.
+				bool unchanged = NumericUpDownMain.Value == newValue;
 				NumericUpDownMain.Value = newValue;
-				OnValueChanged();
+				if (unchanged) OnValueChanged();
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace SharedControls.Tests
 				Assert.NotNull(dialog.Icon);
 				dialog.Show();
 				Application.DoEvents();
-				var local = Dns.GetHostAddresses(Dns.GetHostName()).Select(a => a.ToString()).ToArray();
+				var local = Dns.GetHostAddresses(Dns.GetHostName()).Where(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).Select(a => a.ToString()).ToArray();
 				Assert.Equal(local, MenuTexts(dialog, "cxtHost"));
 				Assert.Equal(new[] { "10.1.1.1", "10.1.1.2" }, MenuTexts(dialog, "cxtOlt"));
 				Assert.Equal(local.First(), Ui.Get<CompactIpV4Control>(dialog, "ipHost").Text);

@@ -11,6 +11,8 @@ namespace SharedControls.Tests
 	{
 		[Flags]
 		public enum Opt { None = 0, A = 1, B = 2, C = 4, D = 8 }
+		[Flags]
+		public enum Wide : ulong { None = 0, Low = 1, High = 1UL << 40 }
 
 		static List<CheckBox> Boxes(Control c)
 		{
@@ -132,6 +134,12 @@ namespace SharedControls.Tests
 			Assert.False(boxes[1].Enabled);
 			Assert.True(boxes[2].Enabled);
 			Assert.Equal(2, changes);
+
+			var wide = new EnumBitmapSelector { EnumType = typeof(Wide) };
+			wide.Populate(true);
+			wide.Value = Wide.High;
+			Assert.Equal(new[] { "Low", "High" }, Boxes(wide).Select(b => b.Text));
+			Assert.Equal(Wide.High, wide.Value);
 		}
 
 		[Fact]
