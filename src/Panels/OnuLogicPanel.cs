@@ -298,9 +298,9 @@ namespace SharedControls.Panels
             {
                 if (ProductIds.Is3713Plus(ProductId))
                 {
-                    // Remaining downstream bytes divided into Increment units and truncated to a
-                    // byte, so results above 255 units wrap.
-                    return (byte)(GetMaxRemainingDownstreamBuffer() / Increment);
+                    // Remaining downstream bytes divided into Increment units, at most the largest
+                    // downstream queue.
+                    return (byte)Math.Min(GetMaxRemainingDownstreamBuffer() / Increment, MaxDownQueueSize);
                 }
                 return 0;
             }

@@ -261,12 +261,12 @@ namespace SharedControls.Panels
                 // The spinner's range is the queues the port already has plus those still
                 // available, so 3 existing and 2 available allow up to 5. Maximum is assigned
                 // before Value so the new count fits the new range.
-                this.SpinnerNumQueues.Maximum = queueSet < 0 ? 0 : 
+                this.SpinnerNumQueues.Maximum = queueSet < 0 || queueSet >= OnuQueueInfo.Ports.Count ? 0 : 
                     OnuQueueInfo.Ports[queueSet].Sizes.Count +
                     OnuQueueInfo.GetDownQueuesAvailable(queueSet);
                 // A port with no queues keeps this spinner disabled. Such a port is turned on
                 // through its Port check box, which gives it one queue.
-                this.SpinnerNumQueues.Enabled = queueSet >= 0 && OnuQueueInfo.Ports[queueSet].Sizes.Count > 0;
+                this.SpinnerNumQueues.Enabled = queueSet >= 0 && queueSet < OnuQueueInfo.Ports.Count && OnuQueueInfo.Ports[queueSet].Sizes.Count > 0;
                 this.SpinnerNumQueues.Value = queueSet >= 0 && queueSet < OnuQueueInfo.Ports.Count
                     ? OnuQueueInfo.Ports[queueSet].Sizes.Count
                     : 0;
@@ -628,7 +628,10 @@ namespace SharedControls.Panels
             // Update the queue info depending on enabled or disabled
             if (check.Checked)
             {
-                // Add a new queue so this port doesn't accidentally get disabled
+                // A port without a queue set yet gets one, and a new queue so this port doesn't
+                // accidentally get disabled
+                while (OnuQueueInfo.Ports.Count <= port)
+                    OnuQueueInfo.Ports.Add(OnuQueueInfo.Ports.CreateQueueSet(new List<byte>()));
                 if (OnuQueueInfo.Ports[port].Sizes.Count == 0)
                     OnuQueueInfo.Ports[port].Sizes.Add(1);
             }

@@ -266,6 +266,7 @@ namespace SharedControls.Panels
                     this.UpdateCurrentRules();
                     OnRulesChanged();
                 }
+                dlg.Dispose();
 
                 LayoutPortMap();
             }
@@ -293,6 +294,7 @@ namespace SharedControls.Panels
                     // The new rule is appended, so the last list entry is selected.
                     this.ListBoxCurrentRules.SelectedIndex = Rules[port].Count - 1;
                 }
+                dlg.Dispose();
 
                 LayoutPortMap();
             }

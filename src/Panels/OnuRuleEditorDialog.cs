@@ -769,7 +769,10 @@ public class OnuRuleEditorDialog : Form
 
 	private void ButtonOk_Click(object pSender, EventArgs e)
 	{
-		Rule.Action = (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag;
+		// With no action chosen, for one that is not offered, the rule keeps its action.
+		if (ComboBoxAction.SelectedItem != null) {
+			Rule.Action = (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag;
+		}
 		// The index is the precedence, as filled in PopulateInitial.
 		Rule.Precedence = (byte) ComboBoxPri.SelectedIndex;
 		Rule.Flags = (CheckBoxVolatile.Checked ? OnuRuleFlags.Volatile : OnuRuleFlags.None);
@@ -801,7 +804,9 @@ public class OnuRuleEditorDialog : Form
 			return;
 		}
 
-		OnuRuleAction action = (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag;
+		// A rule whose action is not offered loads with none chosen, and shows its own action's
+		// parameter.
+		OnuRuleAction action = ComboBoxAction.SelectedItem != null ? (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag : Rule.Action;
 		OnuRuleParameterTypes parameterType = OnuRuleCommon.GetRuleParameterType(action);
 		if (parameterType == OnuRuleParameterTypes.QueueDestination) {
 			LabelQueueGroup.Text = (Port.PortType == PortType.Epon ? "UNI Port:" : "Link Idx:");

@@ -100,6 +100,7 @@ namespace SharedControls.Panels {
 					UpdateCurrentRules();
 					OnRulesChanged();
 				}
+				editor.Dispose();
 
 				LayoutPortMap();
 			}
@@ -129,6 +130,7 @@ namespace SharedControls.Panels {
 					// Select the newly appended rule, which is always the last in the port's list.
 					ListBoxCurrentRules.SelectedIndex = Rules[port].Count - 1;
 				}
+				editor.Dispose();
 
 				LayoutPortMap();
 			}
@@ -173,6 +175,7 @@ namespace SharedControls.Panels {
 				Rules[port][index - 1] = Rules[port][index];
 				Rules[port][index] = temp;
 				UpdateCurrentRules();
+				OnRulesChanged();
 				ListBoxCurrentRules.SelectedIndex--;
 			}
 		}
@@ -187,6 +190,7 @@ namespace SharedControls.Panels {
 				Rules[port][index + 1] = Rules[port][index];
 				Rules[port][index] = temp;
 				UpdateCurrentRules();
+				OnRulesChanged();
 				ListBoxCurrentRules.SelectedIndex++;
 			}
 		}

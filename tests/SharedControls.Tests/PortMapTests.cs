@@ -117,6 +117,43 @@ namespace SharedControls.Tests
 		}
 
 		[Fact]
+		public void SelectionSettersAndHiddenPortsKeepToTheirView()
+		{
+			var map = new OnuPortMapControl { SuggestedSize = new Size(240, 150), OnuQueueInfo = SampleQueues() };
+			map.SelectedQueueSet = 1;
+			map.SelectedQueue = 0;
+			Assert.IsType<UpstreamClassificationGlyph>(Shown(map));
+			Assert.Equal(1, map.SelectedQueueSet);
+			Assert.Equal(0, map.SelectedQueue);
+
+			var up = new UpstreamClassificationGlyph(SampleQueues());
+			up.Layout();
+			up.SetPortVisible(1, false);
+			up.SelectedLink = 0;
+			Assert.DoesNotContain(up.Children.OfType<PortGlyph>(), p => p.PortType == PortType.User && p.PortNumber == 1);
+			Assert.Single(up.Children.OfType<SplitPointerGlyph>());
+
+			var down = new DownstreamClassificationGlyph(SampleQueues());
+			down.Layout();
+			Point uni1 = RealCenter(down.Children.OfType<PortGlyph>().Single(p => p.PortNumber == 1 && p.PortType == PortType.User));
+			down.OnMouseDownRecursive(uni1, true);
+			Assert.Equal(1, down.SelectedQueueSet);
+			Assert.True(down.Children.OfType<QueueSetGlyph>().ElementAt(1).GetQueue(0).Selected);
+			down.SetUserPortVisible(0, false);
+			down.SelectedQueue = 0;
+			Assert.DoesNotContain(down.Children.OfType<PortGlyph>(), p => p.PortType == PortType.User && p.PortNumber == 0);
+			Assert.Single(down.Children.OfType<QueueSetGlyph>());
+
+			var bent = new HorizontalLineGlyph(null) { Start = new Point(0, 0), End = new Point(40, 20) };
+			using (var bmp = new Bitmap(50, 30))
+			using (var g = Graphics.FromImage(bmp))
+			{
+				bent.Draw(g);
+				Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(30, 20).ToArgb());
+			}
+		}
+
+		[Fact]
 		public void ShrinkingAQueueSetKeepsItsSelectionOnTheSet()
 		{
 			var info = SampleQueues();

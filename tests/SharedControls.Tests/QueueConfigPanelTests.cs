@@ -64,6 +64,17 @@ namespace SharedControls.Tests
 				Assert.Empty(info.Ports[1].Sizes);
 				portChecks[1].Checked = true;
 				Assert.Equal(new byte[] { 1 }, info.Ports[1].Sizes);
+				info.NumPorts = 3;
+				panel.UpdateEnabledPorts();
+				portChecks = Ui.Get<List<CheckBox>>(panel, "portEnableChecks");
+				portChecks[2].Checked = true;
+				Assert.Equal(new byte[] { 1 }, info.Ports[2].Sizes);
+				var third = PortMapTests.All(PortMapTests.Shown(map)).OfType<QueueSetGlyph>().ElementAt(2).GetQueue(0);
+				Point at3 = PortMapTests.RealCenter(third);
+				Ui.Click(map, at3.X, at3.Y);
+				info.Ports.RemoveAt(2);
+				panel.UpdateForSelectionChanged();
+				Assert.Empty(sizes.Values);
 
 				ClickPort(map, PortType.User, 0);
 				Assert.Equal(new decimal[] { 120, 200, 1 }, sizes.Values);

@@ -76,10 +76,10 @@ namespace SharedControls.Tests
 				Ui.Get<Button>(panel, "ButtonUp").PerformClick();
 				Assert.Equal(1, list.SelectedIndex);
 				Assert.Equal(OnuRuleAction.SetDestinationForward, rules[1][2].Action);
-				Assert.Equal(3, changes);
+				Assert.Equal(5, changes);
 				Ui.Get<Button>(panel, "ButtonDelete").PerformClick();
 				Assert.Equal(3, rules[1].Count);
-				Assert.Equal(4, changes);
+				Assert.Equal(6, changes);
 
 				panel.NumUniPorts = 3;
 				Assert.True(rules.ContainsKey(3));
@@ -177,6 +177,19 @@ namespace SharedControls.Tests
 				Assert.Equal(2, Ui.Get<SpinnerWithUnits>(dialog, "SpinnerQueue").Value);
 				Assert.Contains("Add VLAN Tag", Ui.Get<ComboBox>(dialog, "ComboBoxAction").Items.Cast<object>().Select(i => i.ToString()));
 			}
+
+			var notOffered = new Rule(OnuRuleAction.AddVlanTag, 5);
+			using (var dialog = new OnuRuleEditorDialog(typeof(Rule), typeof(Clause)) { Port = onu.Ports[0], Rule = notOffered })
+			{
+				dialog.Show();
+				Application.DoEvents();
+				Assert.Null(Ui.Get<ComboBox>(dialog, "ComboBoxAction").SelectedItem);
+				Ui.Get<ComboBox>(dialog, "ComboBoxPri").SelectedIndex = 4;
+				Ui.Get<Button>(dialog, "ButtonOk").PerformClick();
+				Assert.Equal(OnuRuleAction.AddVlanTag, notOffered.Action);
+				Assert.Equal(4, notOffered.Precedence);
+				Assert.Equal(5, notOffered.ActionParameter);
+			}
 		}
 
 		[Fact]
@@ -207,6 +220,7 @@ namespace SharedControls.Tests
 			Assert.Equal(4 * 256 - 64 - 72, queues.GetMaxRemainingUpstreamBuffer());
 			Assert.Equal((6 - 1) * 256 - 80 - 32, queues.GetMaxRemainingDownstreamBuffer());
 			Assert.Equal(0, new OnuQueueInfo(0x3711, 1).GetMaxRemainingUpstreamBuffer());
+			Assert.Equal(248, new OnuQueueInfo(0x3714, 2).FloodingQueueSize);
 		}
 	}
 }

@@ -197,16 +197,13 @@ namespace SharedControls.Panels.Graphical
             set
             {
                 if ( ( upGlyph == null ) || ( dnGlyph == null ) ) return;
-                // Only the value 0 goes to the downstream glyph; any other value, including -1,
-                // goes to upstream as a link index.
-                if ( value == 0 )
+                // The value goes to the visible glyph: a queue set downstream, a link upstream.
+                if ( !upstreamVisible )
                 {
-                    upstreamVisible = false;
                     dnGlyph.SelectedQueueSet = value;
                 }
                 else
                 {
-                    upstreamVisible = true;
                     upGlyph.SelectedLink = value;
                 }
                 Refresh();
@@ -232,15 +229,13 @@ namespace SharedControls.Panels.Graphical
             set
             {
                 if ( ( upGlyph == null ) || ( dnGlyph == null ) ) return;
-                // Uses the same 0-means-downstream split as SelectedQueueSet.
-                if ( value == 0 )
+                // Like SelectedQueueSet, the value goes to the visible glyph.
+                if ( !upstreamVisible )
                 {
-                    upstreamVisible = false;
                     dnGlyph.SelectedQueue = value;
                 }
                 else
                 {
-                    upstreamVisible = true;
                     upGlyph.SelectedQueue = value;
                 }
                 Refresh();

@@ -159,6 +159,8 @@ namespace SharedControls.Panels.Graphical.Glyph
                 }
                 queueSets.Add(glyphQueues);
 
+                // A port hidden through SetUserPortVisible stays out of the children.
+                if (!GetUserPortVisible(loopPort)) continue;
                 Children.Add(glyphPort);
                 // A port without queues gets only its port glyph. Its pointer and queue set still
                 // fill their list slots, so list indices keep matching port numbers, but they are
@@ -249,7 +251,7 @@ namespace SharedControls.Panels.Graphical.Glyph
 
                 pointer.Bounds = new Rectangle(0, 0, 0, 0);
                 pointer.Start = new Point(epPointEnd, queueSets[loopUp].CenterY);
-                pointer.End = new Point(rightEdge, GapOnEdge + port.Bounds.Y + (port.Bounds.Height / 2));
+                pointer.End = new Point(rightEdge, port.Bounds.Y + (port.Bounds.Height / 2));
                 // curPointX grows by 4 per row, so the bends of neighbouring pointers are
                 // staggered by 4 px instead of overlapping.
                 pointer.BendPoint = rightEdge - epPointEnd - curPointX;
@@ -399,8 +401,9 @@ namespace SharedControls.Panels.Graphical.Glyph
                 if (selectedPort.Key != pPort.PortType || selectedPort.Value != pPort.PortNumber)
                 {
                     selectedPort = new KeyValuePair<PortType, int>(pPort.PortType, pPort.PortNumber);
-                    // A newly selected port starts at its first queue, or -1 when it has none.
-                    selectedQueueSet = (onuQueueInfo.Ports[selectedPort.Value].Sizes.Count > 0) ? 0 : -1;
+                    // A newly selected port starts at its own set's first queue, or -1 when it has
+                    // none.
+                    selectedQueueSet = (onuQueueInfo.Ports[selectedPort.Value].Sizes.Count > 0) ? selectedPort.Value : -1;
                     selectedQueue = (onuQueueInfo.Ports[selectedPort.Value].Sizes.Count > 0) ? 0 : -1;
                     RefreshSelectedness();
                 }
@@ -458,7 +461,7 @@ namespace SharedControls.Panels.Graphical.Glyph
             {
                 // An invalid set falls back to port 0's first queue, or -1 when port 0 has none.
                 selectedQueueSet = (onuQueueInfo.Ports.Count > 0 && onuQueueInfo.Ports[0].Sizes.Count > 0) ? 0 : -1;
-                selectedQueue = (onuQueueInfo.Ports.Count > 0) ? 0 : -1;
+                selectedQueue = (selectedQueueSet == 0) ? 0 : -1;
             }
             else if (!QueueSelectionValid(selectedQueue))
             {

@@ -93,9 +93,10 @@ namespace SharedControls.Panels.Graphical.Glyph
                         path.AddArc(point.X + Start.X + BendPoint, point.Y + End.Y - fullCorner, fullCorner, fullCorner, 180, -90);
                     }
                 }
-                if (BendPoint > 0)
+                if (BendPoint + CornerRadius < width)
                     path.AddLine(point.X + Start.X + BendPoint + CornerRadius, point.Y + End.Y, point.X + End.X, point.Y + End.Y);
                 pGraphics.DrawPath(LinePen, path);
+                path.Dispose();
             }
 
             // The arrows assume horizontal ends. The start tip points left at Start, the end tip

@@ -86,6 +86,7 @@ namespace SharedControls.Panels.Graphical.Glyph
             // The fill comes first so the border is drawn on top of it.
             pGraphics.FillPath(BgBrush, r);
             pGraphics.DrawPath(BorderPen, r);
+            r.Dispose();
         }
 
         /// <summary>

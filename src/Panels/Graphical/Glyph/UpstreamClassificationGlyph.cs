@@ -51,8 +51,8 @@ namespace SharedControls.Panels.Graphical.Glyph {
       }
       this.Children.Add(linkSet);
 
-      // User port glyphs are recreated on every layout, so visibility set earlier through
-      // SetPortVisible is not reapplied here; the new glyphs are all added as children.
+      // User port glyphs are recreated on every layout; those hidden through SetPortVisible are
+      // not added as children.
       this.userPortGlyphs.Clear();
       this.userPointers.Clear();
 
@@ -71,6 +71,7 @@ namespace SharedControls.Panels.Graphical.Glyph {
         upPointer.ArrowAtSingle = false;
         this.userPointers.Add(upPointer);
 
+        if (!GetPortVisible(i)) continue;
         this.Children.Add(upGlyph);
         this.Children.Add(upPointer);
       }
@@ -148,7 +149,7 @@ namespace SharedControls.Panels.Graphical.Glyph {
 
         upPointer.MultiX = linkDestX;
         upPointer.SingleX = rightEdge;
-        upPointer.SingleY = GapOnEdge + upGlyph.Bounds.Y + upGlyph.Bounds.Height / 2;
+        upPointer.SingleY = upGlyph.Bounds.Y + upGlyph.Bounds.Height / 2;
         // Rules are keyed by port number starting at 1, while glyph indices start at 0.
         upPointer.MultiY = GetLinkPointsForPort((ushort)(i + 1));
         upPointer.BendPoint = userPointerBend;
