@@ -58,7 +58,7 @@ namespace SharedControls.RaldaVan
         public MessageTypes MessageType
         {
             get { return _type; }
-            set { _type = value; if(!SuppressRepopulate) Repopulate(); }
+            set { _type = value; _typeInferred = false; if(!SuppressRepopulate) Repopulate(); }
         }
 
         [Browsable(false)][DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -77,6 +77,10 @@ namespace SharedControls.RaldaVan
 
         TkMessageBase _msg;
         MessageTypes _type;
+        /// <summary>
+        /// True while _type came from the message's classifier rather than from MessageType.
+        /// </summary>
+        bool _typeInferred;
 
         bool _readOnly = false;
 
@@ -207,13 +211,15 @@ namespace SharedControls.RaldaVan
             if (_msg != null)
             {
                 // When MessageType is NULL, the type comes from the message class's classifier
-                // attribute. It is stored in _type, so later reads of MessageType return it.
-                if (_type == MessageTypes.NULL)
+                // attribute. It is stored in _type, so later reads of MessageType return it, and
+                // is inferred again for each message until MessageType is set.
+                if (_type == MessageTypes.NULL || _typeInferred)
                 {
                     object[] attr = _msg.GetType().GetCustomAttributes(typeof(TkMessageClassifierAttribute), false);
                     if (attr.Length == 0)
                         throw new ApplicationException("Message type must be classified!");
                     _type = ((TkMessageClassifierAttribute)attr[0]).AssocType;
+                    _typeInferred = true;
                 }
 
                 PropertyGrid current = GetCurrentMessageControl();

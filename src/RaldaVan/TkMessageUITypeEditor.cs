@@ -52,7 +52,7 @@ namespace SharedControls.RaldaVan {
             // The clip is saved and restored so drawing stays inside the swatch bounds and the
             // grid's later painting is not clipped.
             Region oldClip = e.Graphics.Clip;
-            e.Graphics.Clip = new Region(e.Bounds);
+            e.Graphics.SetClip(e.Bounds);
 
             // An invalid value is drawn as a dark grey box with a red X. A valid one is drawn as a
             // green box marked "OK".
@@ -61,15 +61,18 @@ namespace SharedControls.RaldaVan {
                 e.Graphics.FillRectangle(Brushes.DarkGray, e.Bounds);
                 e.Graphics.DrawLine(badStatePen, new Point(e.Bounds.Left, e.Bounds.Top), new Point(e.Bounds.Right, e.Bounds.Bottom));
                 e.Graphics.DrawLine(badStatePen, new Point(e.Bounds.Right, e.Bounds.Top), new Point(e.Bounds.Left, e.Bounds.Bottom));
+                badStatePen.Dispose();
             } else {
                 e.Graphics.FillRectangle(Brushes.Green, e.Bounds);
                 Font textPaint = new Font(FontFamily.GenericSansSerif, 6, FontStyle.Bold);
                 e.Graphics.DrawString("OK", textPaint, Brushes.White,
                     new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height),
                     new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+                textPaint.Dispose();
             }
 
             e.Graphics.Clip = oldClip;
+            oldClip.Dispose();
         }
 
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value) {

@@ -95,6 +95,10 @@ namespace SharedControls.Tests
 
 			editor.MessageHeader = new TkMessageHeader { HasMessageLength = false, HasReturnCode = false };
 			Assert.Equal(new[] { "Correlation Tag", "Message ID", "Sequence Number" }, Rows(Root(editor)).Select(r => r.Label).Where(Header.Contains).OrderBy(l => l));
+
+			editor.Message = new GetLinkStatus();
+			Assert.Equal(MessageTypes.Input, editor.MessageType);
+			Assert.Equal("-5", Shown(Row(editor, "Offset")));
 		}
 
 		[Fact]

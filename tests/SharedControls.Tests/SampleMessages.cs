@@ -77,5 +77,6 @@ namespace SharedControls.Tests
 	public class GetLinkStatus : TkMessageBase
 	{
 		[MessageField(PackAttributes.Upstream)] public ushort Status;
+		[MessageField(PackAttributes.Upstream)] public short Offset = -5;
 	}
 }

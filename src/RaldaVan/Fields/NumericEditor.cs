@@ -60,7 +60,8 @@ namespace SharedControls.RaldaVan.Fields
         /// </summary>
         public override string ConvertToString(object obj)
         {
-            ulong storeval = Convert.ToUInt64(obj);
+            // A negative short is shown in hex by its 16 bits, e.g. -1 gives "0xFFFF".
+            ulong storeval = obj is short ? (ushort)(short)obj : Convert.ToUInt64(obj);
             if (!Hex)
                 return obj.ToString();
             else
