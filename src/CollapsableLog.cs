@@ -151,10 +151,6 @@ namespace SharedControls {
                     if (_shiftSelPoint >= 0)
                         _shiftSelPoint--;
                 }
-            // Trimming or removal can leave the shift anchor past the end. Clamping keeps it a
-            // valid index, or -1 when the list is empty.
-            if (_shiftSelPoint >= _items.Count)
-                _shiftSelPoint = _items.Count - 1;
             // New entries start collapsed.
             ListItem item = new ListItem(entry, true);
             _items.Add(item);

@@ -250,6 +250,7 @@ namespace SharedControls.Panels
             {
                 // Figure out the queue set we're looking for
                 int queueSet = OnuPortMapMain.SelectedQueueSet;
+                bool hasQueueSet = queueSet >= 0 && queueSet < OnuQueueInfo.Ports.Count;
 
                 // Update the label
                 this.LabelQueueSizes.Text = queueSet >= 0 ? 
@@ -261,13 +262,13 @@ namespace SharedControls.Panels
                 // The spinner's range is the queues the port already has plus those still
                 // available, so 3 existing and 2 available allow up to 5. Maximum is assigned
                 // before Value so the new count fits the new range.
-                this.SpinnerNumQueues.Maximum = queueSet < 0 || queueSet >= OnuQueueInfo.Ports.Count ? 0 : 
+                this.SpinnerNumQueues.Maximum = !hasQueueSet ? 0 : 
                     OnuQueueInfo.Ports[queueSet].Sizes.Count +
                     OnuQueueInfo.GetDownQueuesAvailable(queueSet);
                 // A port with no queues keeps this spinner disabled. Such a port is turned on
                 // through its Port check box, which gives it one queue.
-                this.SpinnerNumQueues.Enabled = queueSet >= 0 && queueSet < OnuQueueInfo.Ports.Count && OnuQueueInfo.Ports[queueSet].Sizes.Count > 0;
-                this.SpinnerNumQueues.Value = queueSet >= 0 && queueSet < OnuQueueInfo.Ports.Count
+                this.SpinnerNumQueues.Enabled = hasQueueSet && OnuQueueInfo.Ports[queueSet].Sizes.Count > 0;
+                this.SpinnerNumQueues.Value = hasQueueSet
                     ? OnuQueueInfo.Ports[queueSet].Sizes.Count
                     : 0;
 

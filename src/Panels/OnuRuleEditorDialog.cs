@@ -767,12 +767,20 @@ public class OnuRuleEditorDialog : Form
 		SpinnerValue.Value = (decimal) pClause.MatchValue;
 	}
 
+	/// <summary>
+	/// The chosen action. A rule whose action is not offered loads with none chosen, and keeps
+	/// its own action.
+	/// </summary>
+	private OnuRuleAction SelectedAction
+	{
+		get {
+			return ComboBoxAction.SelectedItem != null ? (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag : Rule.Action;
+		}
+	}
+
 	private void ButtonOk_Click(object pSender, EventArgs e)
 	{
-		// With no action chosen, for one that is not offered, the rule keeps its action.
-		if (ComboBoxAction.SelectedItem != null) {
-			Rule.Action = (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag;
-		}
+		Rule.Action = SelectedAction;
 		// The index is the precedence, as filled in PopulateInitial.
 		Rule.Precedence = (byte) ComboBoxPri.SelectedIndex;
 		Rule.Flags = (CheckBoxVolatile.Checked ? OnuRuleFlags.Volatile : OnuRuleFlags.None);
@@ -804,9 +812,7 @@ public class OnuRuleEditorDialog : Form
 			return;
 		}
 
-		// A rule whose action is not offered loads with none chosen, and shows its own action's
-		// parameter.
-		OnuRuleAction action = ComboBoxAction.SelectedItem != null ? (OnuRuleAction) ((TaggedObject) ComboBoxAction.SelectedItem).Tag : Rule.Action;
+		OnuRuleAction action = SelectedAction;
 		OnuRuleParameterTypes parameterType = OnuRuleCommon.GetRuleParameterType(action);
 		if (parameterType == OnuRuleParameterTypes.QueueDestination) {
 			LabelQueueGroup.Text = (Port.PortType == PortType.Epon ? "UNI Port:" : "Link Idx:");
