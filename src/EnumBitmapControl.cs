@@ -1,121 +1,139 @@
 using System;
-using Utilities;
-using ComponentModel = System.ComponentModel;
 using System.Windows.Forms;
+using System.ComponentModel;
 
 namespace SharedControls
 {
+    #region EventArgs
+    public delegate void EnumBitmapNameEventHandler(object sender, EnumBitmapNameEventArgs e);
+    public delegate void EnumBitmapEnableEventHandler(object sender, EnumBitmapEnableEventArgs e);
+    public delegate void EnumBitmapNameEventHandler<TEnum>(object sender, EnumBitmapNameEventArgs<TEnum> e);
+    public delegate void EnumBitmapEnableEventHandler<TEnum>(object sender, EnumBitmapEnableEventArgs<TEnum> e);
+
     /// <summary>
-    /// Typed wrapper that fixes EnumType to TEnum and casts values and event arguments between
-    /// object and TEnum.
+    /// Arguments for the NameRequested Event.
     /// </summary>
-    public class EnumBitmapControl<TEnum> : EnumBitmapControl, IGenericEditor<TEnum>
+    public class EnumBitmapNameEventArgs : EventArgs
     {
-        private Comparison<TEnum> comparer;
+        /// <summary>
+        /// Gets the Target Value that needs a name (the value associated with this displayName).
+        /// </summary>
+        public object TargetValue
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Gets or sets the Display Name for this value.
+        /// </summary>
+        public string DisplayName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Constructs a new instance of the EnumBitmapNameEventArgs class.
+        /// </summary>
+        /// <param name="targetValue">Sets the TargetValue.  This is the value for which an EnumBitmapNameEventArgs is requested. </param>
+        public EnumBitmapNameEventArgs( object targetValue )
+        {
+            this.TargetValue = targetValue;
+            this.DisplayName = null;
+        }
+    }
+
+    public class EnumBitmapEnableEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Gets the single bit value that needs to be checked.
+        /// </summary>
+        public object TargetValue
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Gets all the bits that are currently set in the Enum Variable.
+        /// </summary>
+        public object CurrentFullValue
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Gets or sets the Enabled state for the TargetValue.
+        /// </summary>
+        public bool ShouldEnable
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Constructs a new instance of the EnumBitmapEnableEventArgs class.
+        /// </summary>
+        /// <param name="targetValue">Sets the TargetValue property.</param>
+        /// <param name="currentFullValue">Sets the CurrentFullValue property.</param>
+        public EnumBitmapEnableEventArgs( object targetValue, object currentFullValue )
+        {
+            this.TargetValue = targetValue;
+            this.CurrentFullValue = currentFullValue;
+            // Enum.ToObject converts the target to the full value's enum type so HasFlag compares
+            // values of the same type; a target of zero always counts as set.
+            this.ShouldEnable = ((Enum)currentFullValue).HasFlag( (Enum)Enum.ToObject( currentFullValue.GetType(), targetValue ) );
+        }
+
+        /// <summary>
+        /// True when every bit of partialVal is set in CurrentFullValue.
+        /// </summary>
+        public bool IsSet(object partialVal)
+        {
+            return ((Enum)CurrentFullValue).HasFlag( (Enum)Enum.ToObject( CurrentFullValue.GetType(), partialVal ) );
+        }
+    }
+    #endregion
+
+    /// <summary>
+    /// EnumBitmapSelector with events in place of its getter delegates: NameRequested names each
+    /// flag (null keeps the enum's own name), and after each user change EnabledStateRequested is
+    /// asked, for each flag, whether it should be set given the current value.
+    /// </summary>
+    public class EnumBitmapControl : EnumBitmapSelector
+    {
+        private bool applyingValue;
+
+        [Category( "Action" )]
+        [Description( "Called for the display name of each flag." )]
+        public event EnumBitmapNameEventHandler NameRequested;
+
+        [Category( "Action" )]
+        [Description( "Called after each change, to tell whether each flag should be set." )]
+        public event EnumBitmapEnableEventHandler EnabledStateRequested;
 
         public EnumBitmapControl()
-            : base()
         {
-            base.EnumType = typeof(TEnum);
+            NameGetter = RequestName;
+            ValueChanged += ApplyRequestedStates;
         }
 
-
-        [ComponentModel.Browsable( false )]
-        [ComponentModel.EditorBrowsable( System.ComponentModel.EditorBrowsableState.Never )]
-        [ComponentModel.DesignerSerializationVisibility( ComponentModel.DesignerSerializationVisibility.Hidden )]
-        public override Type EnumType
+        [Browsable( false )]
+        [DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
+        public new object Value
         {
-            get
-            {
-                return base.EnumType;
-            }
+            get { return base.Value; }
             set
             {
-                // The type is set once in the constructor; changing it would break the TEnum casts
-                // used everywhere in this class.
-                throw new InvalidOperationException( "You cannot change the type on a generic EnumBitmapControl" );
+                applyingValue = true;
+                try { base.Value = value; }
+                finally { applyingValue = false; }
             }
         }
 
-        [ComponentModel.Browsable( false )]
-        [ComponentModel.DesignerSerializationVisibility( ComponentModel.DesignerSerializationVisibility.Hidden )]
-        public Comparison<TEnum> CustomSortComparison
-        {
-            get
-            {
-                return comparer;
-            }
-            // Stores the typed comparison and gives the base class an object adapter, or null to
-            // clear custom sorting.
-            set
-            {
-                comparer = value;
-                if ( value == null )
-                {
-                    base.CustomSortComparison = null;
-                }
-                else
-                {
-                    base.CustomSortComparison = CustomComparison;
-                }
-            }
-        }
-
-        private int CustomComparison( object obj1, object obj2 )
-        {
-            // Throws InvalidCastException if the base passes objects that are not TEnum.
-            return comparer( (TEnum)obj1, (TEnum)obj2 );
-        }
-
-        [ComponentModel.Browsable( false )]
-        [ComponentModel.DesignerSerializationVisibility( ComponentModel.DesignerSerializationVisibility.Hidden )]
-        public new TEnum Value
-        {
-            get
-            {
-                return (TEnum)base.Value;
-            }
-            set
-            {
-                base.Value = value;
-            }
-        }
-
-
-        /// <summary>
-        /// Hides the base event, so handlers added through a TEnum-typed reference receive typed
-        /// arguments.
-        /// </summary>
-        [ComponentModel.Category( "Action" )]
-        [ComponentModel.Description( "Called whenever the value changes." )]
-        public new event EnumBitmapNameEventHandler<TEnum> NameRequested;
-
-        [ComponentModel.Category( "Action" )]
-        [ComponentModel.Description( "Called whenever the value changes." )]
-        public new event EnumBitmapEnableEventHandler<TEnum> EnabledStateRequested;
-
-
-        /// <summary>
-        /// Wraps the untyped request in typed args, raises the typed event, then copies DisplayName
-        /// back; it stays null when no handler sets it.
-        /// </summary>
-        protected override void OnNameRequested( EnumBitmapNameEventArgs e )
-        {
-            var ev = new EnumBitmapNameEventArgs<TEnum>( (TEnum)e.TargetValue );
-            OnGenericNameRequested( ev );
-            e.DisplayName = ev.DisplayName;
-        }
-
-        protected override void OnEnabledStateRequested( EnumBitmapEnableEventArgs e )
-        {
-            // ShouldEnable starts as whether the target bit is already set, so with no handler the
-            // current bits stay enabled.
-            var ev = new EnumBitmapEnableEventArgs<TEnum>( (TEnum)e.TargetValue, (TEnum)e.CurrentFullValue );
-            OnGenericEnabledStateRequested( ev );
-            e.ShouldEnable = ev.ShouldEnable;
-        }
-
-        protected virtual void OnGenericNameRequested( EnumBitmapNameEventArgs<TEnum> e )
+        protected virtual void OnNameRequested( EnumBitmapNameEventArgs e )
         {
             if ( NameRequested != null )
             {
@@ -123,58 +141,43 @@ namespace SharedControls
             }
         }
 
-        protected virtual void OnGenericEnabledStateRequested( EnumBitmapEnableEventArgs<TEnum> e )
+        protected virtual void OnEnabledStateRequested( EnumBitmapEnableEventArgs e )
         {
             if ( EnabledStateRequested != null )
             {
                 EnabledStateRequested( this, e );
             }
         }
-    }
 
-    public class EnumBitmapNameEventArgs<TEnum> : EnumBitmapNameEventArgs
-    {
-        public new TEnum TargetValue
+        private string RequestName( object value )
         {
-            get
+            var e = new EnumBitmapNameEventArgs( value );
+            OnNameRequested( e );
+            return e.DisplayName ?? value.ToString();
+        }
+
+        private void ApplyRequestedStates( object sender, EventArgs e )
+        {
+            if ( applyingValue )
             {
-                return (TEnum)base.TargetValue;
+                return;
+            }
+            object current = base.Value;
+            ulong bits = Convert.ToUInt64( current );
+            foreach ( Control chk in Controls )
+            {
+                if ( chk is CheckBox )
+                {
+                    var request = new EnumBitmapEnableEventArgs( chk.Tag, current );
+                    OnEnabledStateRequested( request );
+                    ulong flag = Convert.ToUInt64( chk.Tag );
+                    bits = request.ShouldEnable ? bits | flag : bits & ~flag;
+                }
+            }
+            if ( bits != Convert.ToUInt64( current ) )
+            {
+                Value = Enum.ToObject( EnumType, bits );
             }
         }
-
-        public EnumBitmapNameEventArgs( TEnum targetValue )
-            : base( targetValue )
-        {
-        }
-    }
-
-    public class EnumBitmapEnableEventArgs<TEnum> : EnumBitmapEnableEventArgs
-    {
-        public new TEnum TargetValue
-        {
-            get
-            {
-                return (TEnum)base.TargetValue;
-            }
-        }
-
-        public new TEnum CurrentFullValue
-        {
-            get
-            {
-                return (TEnum)base.CurrentFullValue;
-            }
-        }
-
-        public EnumBitmapEnableEventArgs( TEnum targetValue, TEnum currentFullValue )
-            : base( targetValue, currentFullValue )
-        {
-        }
-
-        public bool IsSet( TEnum partialVal )
-        {
-            return base.IsSet( partialVal );
-        }
-
     }
 }
