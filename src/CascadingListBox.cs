@@ -264,17 +264,17 @@ namespace SharedControls
             // The last box has no next box, so a selection in it opens nothing.
             if (idx >= 0 && idx < listBoxes.Count - 1)
             {
-                var ii = listBoxes[idx].SelectedItem as Item;
-                if (ii != null && ii.Children.Count > 0)
+                var item = listBoxes[idx].SelectedItem as Item;
+                if (item != null && item.Children.Count > 0)
                 {
-                    labels[idx + 1].Text = ii.Children.Header;
+                    labels[idx + 1].Text = item.Children.Header;
                     // Bringing the label and then the box to the front docks them below every
                     // level already shown, with the banner directly above its box.
                     labels[idx + 1].BringToFront();
                     labels[idx + 1].Visible = true;
 
-                    AutoSizeBox(listBoxes[idx + 1], ii.Children);
-                    RepopulateBox(listBoxes[idx + 1], ii.Children);
+                    AutoSizeBox(listBoxes[idx + 1], item.Children);
+                    RepopulateBox(listBoxes[idx + 1], item.Children);
                     // A newly opened level starts with nothing chosen. Events are suspended, so
                     // clearing it does not cascade.
                     listBoxes[idx + 1].SelectedIndex = -1;

@@ -469,9 +469,9 @@ namespace SharedControls.Panels
         public uint GetDownQueuesUsed()
         {
             uint val = 0;
-            foreach (var link in Ports)
+            foreach (var port in Ports)
             {
-                val += (uint)link.Count;
+                val += (uint)port.Count;
             }
             return val;
         }

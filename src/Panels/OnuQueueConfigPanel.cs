@@ -662,7 +662,7 @@ namespace SharedControls.Panels
         {
             // Per-port and per-link statistics describe the selected queue set. When nothing is
             // selected, the label suffix is left off and -1 is still passed to the lookup.
-            int queue = OnuPortMapMain.SelectedQueueSet;
+            int queueSet = OnuPortMapMain.SelectedQueueSet;
 
             switch (stat)
             {
@@ -672,18 +672,18 @@ namespace SharedControls.Panels
                     return new string[] { "Available Downstream Queues", OnuQueueInfo.GetDownQueuesAvailable().ToString() };
                 case OnuQueueStat.DownQueuesAvailablePerPort:
                     return new string[] { "Available Downstream Queues " +
-                        (queue < 0 ? "" : "(UNI-" + queue + ")"), OnuQueueInfo.GetDownQueuesAvailable(queue).ToString() };
+                        (queueSet < 0 ? "" : "(UNI-" + queueSet + ")"), OnuQueueInfo.GetDownQueuesAvailable(queueSet).ToString() };
                 case OnuQueueStat.DownQueuesUsed:
                     return new string[] { "Used Downstream Queues", OnuQueueInfo.GetDownQueuesUsed().ToString() };
                 case OnuQueueStat.DownQueuesUsedPerPort:
                     return new string[] { "Used Downstream Queues " +
-                        (queue < 0 ? "" : "(UNI-" + queue + ")"), OnuQueueInfo.GetDownQueuesUsed(queue).ToString() };
+                        (queueSet < 0 ? "" : "(UNI-" + queueSet + ")"), OnuQueueInfo.GetDownQueuesUsed(queueSet).ToString() };
                 case OnuQueueStat.DownstreamBufferUsed:
                     return new string[] { "Used Downstream Queue Space", OnuQueueInfo.GetDownstreamBufferUsed() + " Kbytes" };
                 case OnuQueueStat.DownstreamBufferUsedPerPort:
                     return new string[] { "Used Downstream Queue Space " +
-                        (queue < 0 ? "" : "(UNI-" + queue + ")"),
-                        OnuQueueInfo.GetDownstreamBufferUsed(queue) + " Kbytes" };
+                        (queueSet < 0 ? "" : "(UNI-" + queueSet + ")"),
+                        OnuQueueInfo.GetDownstreamBufferUsed(queueSet) + " Kbytes" };
                 case OnuQueueStat.MaxDownBufferSize:
                     return new string[] { "Max Downstream Queue Space", OnuQueueInfo.MaxDownBufferSize + " Kbytes" };
                 case OnuQueueStat.MaxDownQueues:
@@ -697,8 +697,8 @@ namespace SharedControls.Panels
                         OnuQueueInfo.GetMaxRemainingDownstreamBuffer() + " Kbytes" };
                 case OnuQueueStat.MaxRemainingDownstreamBufferPerPort:
                     return new string[] { "Remaining Downstream Queue Space " +
-                        (queue < 0 ? "" : "(UNI-" + queue + ")"), 
-                        OnuQueueInfo.GetMaxRemainingDownstreamBuffer(queue) + " Kbytes" };
+                        (queueSet < 0 ? "" : "(UNI-" + queueSet + ")"), 
+                        OnuQueueInfo.GetMaxRemainingDownstreamBuffer(queueSet) + " Kbytes" };
                 case OnuQueueStat.MaxRemainingUpstreamBuffer:
                     return new string[] { "Remaining Upstream Queue Space", OnuQueueInfo.GetMaxRemainingUpstreamBuffer() + " Kbytes" };
                 case OnuQueueStat.MaxUpBufferSize:
@@ -713,12 +713,12 @@ namespace SharedControls.Panels
                     return new string[] { "Remaining Upstream Queues", OnuQueueInfo.GetUpQueuesAvailable().ToString() };
                 case OnuQueueStat.UpQueuesAvailablePerLink:
                     return new string[] { "Remaining Upstream Queues " +
-                        (queue < 0 ? "" : "(Link " + queue + ")"), OnuQueueInfo.GetUpQueuesAvailable(queue).ToString() };
+                        (queueSet < 0 ? "" : "(Link " + queueSet + ")"), OnuQueueInfo.GetUpQueuesAvailable(queueSet).ToString() };
                 case OnuQueueStat.UpQueuesUsed:
                     return new string[] { "Used Upstream Queues", OnuQueueInfo.GetUpQueuesUsed().ToString() };
                 case OnuQueueStat.UpQueuesUsedPerLink:
                     return new string[] { "Used Upstream Queues " +
-                        (queue < 0 ? "" : "(Link " + queue + ")"), OnuQueueInfo.GetUpQueuesUsed(queue).ToString() };
+                        (queueSet < 0 ? "" : "(Link " + queueSet + ")"), OnuQueueInfo.GetUpQueuesUsed(queueSet).ToString() };
                 case OnuQueueStat.UpstreamBufferUsed:
                     return new string[] { "Used Upstream Queue Space", OnuQueueInfo.GetUpstreamBufferUsed() + " Kbytes" };
                 case OnuQueueStat.UserPortCount:

@@ -268,9 +268,9 @@ namespace SharedControls.RaldaVan
             {
                 // The cast holds because this class only ever assigns TkMessageTypeDescriptor
                 // instances to the grid.
-                TkMessageTypeDescriptor ty = (TkMessageTypeDescriptor)current.SelectedObject;
-                ty.Info = GetMessageEditorInfo();
-                ty.ReadOnly = _readOnly;
+                TkMessageTypeDescriptor descriptor = (TkMessageTypeDescriptor)current.SelectedObject;
+                descriptor.Info = GetMessageEditorInfo();
+                descriptor.ReadOnly = _readOnly;
                 current.Refresh();
             }
         }

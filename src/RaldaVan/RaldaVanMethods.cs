@@ -156,15 +156,15 @@ namespace SharedControls.RaldaVan
 			List<Type> list = new List<Type> ();
 			
 			foreach (TypeAndClassifier tac in ObjectClassifierAttribute.GetClassifiedTypesFor (type)) {
-				bool isDefaultType = true;
+				bool isNotDefault = true;
 				foreach (ObjectClassifierAttribute attr in tac.toType.GetCustomAttributes (typeof (ObjectClassifierAttribute), false)) {
 					if (attr.IsDefault) {
-						isDefaultType = false;
+						isNotDefault = false;
 						break;
 					}
 				}
 				
-				if (isDefaultType)
+				if (isNotDefault)
 					list.Add (tac.toType);
 			}
 

@@ -265,13 +265,13 @@ namespace SharedControls.Panels.Graphical.Glyph {
             // ActionParameter carries the link index in its high byte and the queue index in its
             // low byte, e.g. 0x0102 means link 1, queue 2. Out-of-range targets are skipped rather
             // than drawn.
-            byte destination1 = (byte)(rule.ActionParameter >> 8);
-            byte destination2 = (byte)(rule.ActionParameter);
+            byte linkIndex = (byte)(rule.ActionParameter >> 8);
+            byte queueIndex = (byte)(rule.ActionParameter);
 
-            if (destination1 < this.linkSet.NumQueueSets) {
-              QueueSetGlyph qs = this.linkSet.GetQueueSet(destination1);
-              if (destination2 < qs.NumQueues) {
-								result.Add(this.linkSet.Bounds.Y + qs.Bounds.Y + qs.GetQueueConnectPoint(destination2).Y);
+            if (linkIndex < this.linkSet.NumQueueSets) {
+              QueueSetGlyph qs = this.linkSet.GetQueueSet(linkIndex);
+              if (queueIndex < qs.NumQueues) {
+								result.Add(this.linkSet.Bounds.Y + qs.Bounds.Y + qs.GetQueueConnectPoint(queueIndex).Y);
               }
             }
           }
