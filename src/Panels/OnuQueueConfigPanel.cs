@@ -243,7 +243,6 @@ namespace SharedControls.Panels
             suspendEvents = true;
 
             KeyValuePair<PortType, int> portInfo = OnuPortMapMain.SelectedPort;
-            int queue = OnuPortMapMain.SelectedQueue;
 
             // Set the text based on the port type
             if (portInfo.Key == PortType.Epon)
@@ -425,7 +424,6 @@ namespace SharedControls.Panels
                 return;
 
             KeyValuePair<PortType, int> portInfo = OnuPortMapMain.SelectedPort;
-            int queue = OnuPortMapMain.SelectedQueue;
 
             if (portInfo.Key == PortType.Epon)
             {
@@ -519,7 +517,6 @@ namespace SharedControls.Panels
                 return;
 
             KeyValuePair<PortType, int> portInfo = OnuPortMapMain.SelectedPort;
-            int queue = OnuPortMapMain.SelectedQueue;
 
             // Update the values in the internal collection depending on the port type
             decimal[] values = MultiSpinnerQueueSizes.Values;

@@ -23,8 +23,8 @@ namespace SharedControls.RaldaVan
     [DefaultEvent("ItemValueChanged")]
     public class RaldaVan : UserControl
     {
-        Utilities.PackAttributes _shownMask = (PackAttributes)PackAttributes.AllAutomatic;
-        Utilities.PackAttributes _editableMask = (PackAttributes)PackAttributes.AllAutomatic;
+        Utilities.PackAttributes _shownMask = PackAttributes.AllAutomatic;
+        Utilities.PackAttributes _editableMask = PackAttributes.AllAutomatic;
         TkMessageHeader _msgHeader = new TkMessageHeader();
 
         private Panel _pnlMain;

@@ -59,7 +59,7 @@ namespace SharedControls.RaldaVan
                 // A null from the field means the text could not be parsed. A FormatException lets
                 // the property grid reject the edit with this message.
                 if (result == null)
-                    throw new FormatException("'" + (string)value + "' is not a valid " + RaldaVanMethods.GetPrettyTypeName(Field.Type));
+                    throw new FormatException("'" + value + "' is not a valid " + RaldaVanMethods.GetPrettyTypeName(Field.Type));
                 // This is a reference comparison. A field that hands back the same string instance
                 // is treated as having failed to convert it.
                 if (result == value)

@@ -40,7 +40,7 @@ namespace SharedControls.RaldaVan.Fields {
             var sb = new StringBuilder();
             // Produces uppercase hex, two digits per byte and no prefix, e.g. {0x0A, 0xFF} gives
             // "0AFF". ConvertFromString reads this back to the same bytes.
-            foreach (byte b in (TkList<byte>)(TkVariableList<byte>)obj)
+            foreach (byte b in (TkList<byte>)obj)
                 sb.Append(b.ToString("X2"));
             return sb.ToString();
         }

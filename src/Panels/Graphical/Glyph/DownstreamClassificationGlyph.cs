@@ -145,7 +145,7 @@ namespace SharedControls.Panels.Graphical.Glyph
                     for (int loopQueue = 0; loopQueue < glyphQueues.NumQueues; loopQueue++)
                     {
                         float qSize = onuQueueInfo.Ports[loopPort].Sizes[loopQueue];
-                        float totSize = (float)onuQueueInfo.MaxDownQueueSize;
+                        float totSize = onuQueueInfo.MaxDownQueueSize;
                         // Float division keeps fractions, e.g. a queue of 16 with MaxDownQueueSize
                         // 64 gives 0.25 rather than 0.
                         float fillRatio = qSize / totSize;

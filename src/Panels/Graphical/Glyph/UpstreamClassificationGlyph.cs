@@ -307,8 +307,7 @@ namespace SharedControls.Panels.Graphical.Glyph {
         this.selectedLink = -1;
         this.selectedQueue = -1;
       } else {
-        var oldSel = this.SelectedPort;
-        if (oldSel.Key != pPort.PortType || this.SelectedPort.Value != pPort.PortNumber) {
+        if (this.SelectedPort.Key != pPort.PortType || this.SelectedPort.Value != pPort.PortNumber) {
           this.SelectedPort = new KeyValuePair<PortType, int>(pPort.PortType, pPort.PortNumber);
           this.selectedLink = this.onuQueueInfo.Links.Count > 0 ? 0 : -1;
           this.selectedQueue = this.onuQueueInfo.Links.Count > 0 ? 0 : -1;
