@@ -134,7 +134,7 @@ namespace SharedControls
             {
                 // A value of any other type is ignored without raising ValueChanged; a null value
                 // throws here.
-                if (!(value.GetType() == this.EnumType))
+                if (value.GetType() != this.EnumType)
                 {
                     return;
                 }
@@ -179,7 +179,6 @@ namespace SharedControls
         private static object[] GetConstituentValues(object pEnumVal)
         {
             Type t = pEnumVal.GetType();
-            Type enumType = Enum.GetUnderlyingType(t);
             List<ulong> result = new List<ulong>();
             // Convert.ToUInt64 throws for a negative underlying value.
             ulong val = Convert.ToUInt64(pEnumVal);
@@ -241,18 +240,16 @@ namespace SharedControls
             List<string> valueNames = new List<string>();
 
             List<object> listOfEnumValues = new List<object>();
-            foreach (object i in Enum.GetValues(_type))
+            foreach (object e in Enum.GetValues(_type))
             {
-                var e = i;
                 listOfEnumValues.Add(e);
             }
             if (_customComparer != null)
             {
                 listOfEnumValues.Sort(_customComparer);
             }
-            foreach (object i in listOfEnumValues)
+            foreach (object e in listOfEnumValues)
             {
-                var e = i;
                 var curEnumValTyped = Convert.ChangeType(e, Enum.GetUnderlyingType(_type));
                 decimal curEnumVal = Convert.ToDecimal(curEnumValTyped);
                 // Zero has no bits and is represented by all boxes being unchecked. The decimal

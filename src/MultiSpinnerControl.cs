@@ -130,7 +130,7 @@ namespace SharedControls
 			{
 				// ValuesChanged is raised only when the row count changes. Existing values are
 				// kept by index, and added rows start at Minimum.
-				bool changed = !(value.Length == this._lbls.Count);
+				bool changed = value.Length != this._lbls.Count;
 				decimal[] vals = new decimal[value.Length];
 				for (int i = 0; i < Math.Min(vals.Length, this._spins.Count); i++)
 				{
