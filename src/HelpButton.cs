@@ -85,10 +85,9 @@ namespace SharedControls
 			int width, int height, BoundsSpecified specified)
 		{
 			// resize width and height depending on image size
-			Size imageSize = this.imgListMain.ImageSize;
 			// The requested size is always replaced by the image size, so the control cannot be
 			// resized. The designer's SelectionRules hides the sizing grips to match.
-			width = imageSize.Width;
+			width = this.imgListMain.ImageSize.Width;
 			height = this.imgListMain.ImageSize.Height;
 			base.SetBoundsCore(x, y, width, height, specified);
 		}

@@ -52,41 +52,41 @@ namespace SharedControls.Panels.Graphical.Glyph
 
             //Now, the points in pt define the glyph's rectangular bounds.
             //Draw the rectangle (if possible with rounded corners).
-            var r = new GraphicsPath();
+            var path = new GraphicsPath();
             // The path runs clockwise from the top edge. Each straight edge is shortened by
             // CornerRadius at both ends and joined by arcs in 2*CornerRadius squares. At (10,20),
             // 100x50 with radius 8, the top edge runs from x 18 to 102 and the top-right arc uses
             // square (94,20) 16x16. With a radius of 0, no arcs are added and the edges meet at
             // the corners.
-            r.AddLine(pt.X + CornerRadius, pt.Y, pt.X + Bounds.Width - CornerRadius, pt.Y);
+            path.AddLine(pt.X + CornerRadius, pt.Y, pt.X + Bounds.Width - CornerRadius, pt.Y);
             if (CornerRadius > 0)
             {
                 // Angles are in degrees, clockwise from the x axis, so -90 starts at the top of
                 // the arc's ellipse.
-                r.AddArc((pt.X + Bounds.Width) - CornerRadius * 2, pt.Y, CornerRadius * 2, CornerRadius * 2, -90, 90);
+                path.AddArc((pt.X + Bounds.Width) - CornerRadius * 2, pt.Y, CornerRadius * 2, CornerRadius * 2, -90, 90);
             }
-            r.AddLine(pt.X + Bounds.Width, pt.Y + CornerRadius, pt.X + Bounds.Width, pt.Y + Bounds.Height - CornerRadius);
+            path.AddLine(pt.X + Bounds.Width, pt.Y + CornerRadius, pt.X + Bounds.Width, pt.Y + Bounds.Height - CornerRadius);
             if (CornerRadius > 0)
             {
-                r.AddArc(pt.X + Bounds.Width - CornerRadius * 2, pt.Y + Bounds.Height - CornerRadius * 2, CornerRadius * 2, CornerRadius * 2, 0, 90);
+                path.AddArc(pt.X + Bounds.Width - CornerRadius * 2, pt.Y + Bounds.Height - CornerRadius * 2, CornerRadius * 2, CornerRadius * 2, 0, 90);
             }
-            r.AddLine(pt.X + Bounds.Width - CornerRadius, pt.Y + Bounds.Height, pt.X + CornerRadius, pt.Y + Bounds.Height);
+            path.AddLine(pt.X + Bounds.Width - CornerRadius, pt.Y + Bounds.Height, pt.X + CornerRadius, pt.Y + Bounds.Height);
             if (CornerRadius > 0)
             {
-                r.AddArc(pt.X, pt.Y + Bounds.Height - CornerRadius * 2, CornerRadius * 2, CornerRadius * 2, 90, 90);
+                path.AddArc(pt.X, pt.Y + Bounds.Height - CornerRadius * 2, CornerRadius * 2, CornerRadius * 2, 90, 90);
             }
-            r.AddLine(pt.X, pt.Y + Bounds.Height - CornerRadius, pt.X, pt.Y + CornerRadius);
+            path.AddLine(pt.X, pt.Y + Bounds.Height - CornerRadius, pt.X, pt.Y + CornerRadius);
             if (CornerRadius > 0)
             {
-                r.AddArc(pt.X, pt.Y, CornerRadius * 2, CornerRadius * 2, 180, 90);
+                path.AddArc(pt.X, pt.Y, CornerRadius * 2, CornerRadius * 2, 180, 90);
             }
             // This joins the last arc, or the left edge, back to the start of the top edge.
-            r.CloseFigure();
+            path.CloseFigure();
 
             // The fill comes first so the border is drawn on top of it.
-            pGraphics.FillPath(BgBrush, r);
-            pGraphics.DrawPath(BorderPen, r);
-            r.Dispose();
+            pGraphics.FillPath(BgBrush, path);
+            pGraphics.DrawPath(BorderPen, path);
+            path.Dispose();
         }
 
         /// <summary>
